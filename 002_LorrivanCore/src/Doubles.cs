@@ -1,0 +1,61 @@
+namespace Lorrivan.Core
+{
+    using System;
+
+    /// <summary>
+    /// Provides extension methods to double primative and Byte[] arrays.
+    /// </summary>
+    public static class Doubles
+    {
+        /// <summary>
+        /// Converts a double to a string and returns the string result.
+        /// </summary>
+        /// <param name="d">The double to use to convert to a string.</param>
+        /// <returns></returns>
+        public static string GetStringValue(this double d)
+        {
+            string result = d.ToString();
+            return result;
+        }
+
+        /// <summary>
+        /// Converts an object to it's double representation or a default value if a valid casting does not exist.
+        /// </summary>
+        /// <param name="p">The object to cast as a double value.</param>
+        /// <returns>Double representation of the object.</returns>
+        public static double GetDoubleValue(this object p)
+        {
+            return p.GetDoubleValue(Double.NaN);
+        }
+
+        /// <summary>
+        /// Converts an object to it's double representation or a default value if a valid casting does not exist.
+        /// </summary>
+        /// <param name="p">The object to cast as a double value.</param>
+        /// <param name="defaultValue">The default value to overload.</param>
+        /// <returns>Double representation of the object.</returns>
+        public static double GetDoubleValue(this object p, double defaultValue)
+        {
+            double result = defaultValue;
+
+            if (p != null)
+            {
+                Type t = p.GetType();
+                if (t == typeof(byte[]))
+                {
+                    // Reads the first eight bytes; shorter arrays throw instead of returning the
+                    // default.
+                    result = BitConverter.ToDouble((byte[])p, 0);
+                }
+                else
+                {
+                    string s = Basic.DetermineValue(p);
+                    // A failed parse sets result to 0, not to the default.
+                    double.TryParse(s, out result);
+                }
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Lorrivan.Core;
+using Lorrivan.Core.AsposeExtensions;
+
+using Aspose.Cells;
+
+namespace Lorrivan.CalreVio.ExcelTypes
+{
+    /// <summary>
+    /// Direction of a page break, either horizontal or vertical.
+    /// </summary>
+    enum PageBreakType
+    {
+        Horizontal, Vertical
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ScpXmlCreator
+{
+    public partial class App : Application
+    {
+    }
+}
