@@ -9,6 +9,7 @@ namespace Lorrivan.Core.AsposeExtensions.Excel
     [Flags]
     public enum BorderSide
     {
+        None = 0,
         All = 1,
         Top = 2,
         Bottom = 4,

@@ -1,7 +1,7 @@
 using System;
 using Aspose.Cells;
 using System.Drawing;
-using W = Lorrivan.Core.Encrypt.BasicEncryption.Basic;
+using W = Lorrivan.Core.Basic;
 
 namespace Lorrivan.Core.AsposeExtensions.Excel
 {
