@@ -18,7 +18,7 @@ namespace Lorrivan.CalreVio
             }
         }
 
-        public static void WriteLogMessage(string methodName, Exception ex, string additionalInformation)
+        public static void WriteLogMessage(string methodName, Exception ex, string additionalInformation = "")
         {
             if (!Common.NoLog)
             {

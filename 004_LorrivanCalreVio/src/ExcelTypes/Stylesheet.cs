@@ -2,6 +2,7 @@ using Lorrivan.Core.AsposeExtensions.Excel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using CORE = Lorrivan.Core;
 
 namespace Lorrivan.CalreVio.ExcelTypes
