@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SCPTester
+{
+    public partial class App : Application
+    {
+    }
+}
