@@ -91,13 +91,13 @@ namespace ScpXmlCreator
         {
             switch (ScpXmlCreator.Properties.Settings.Default.RowColumnSizeHandling)
             {
-                case "No Action":
+                case "No adjustments":
                     RowColumnHandling = RowColumnSizeHandling.DoNotAdjust;
                     break;
-                case "Auto Adjust":
+                case "Auto adjust":
                     RowColumnHandling = RowColumnSizeHandling.AutoAdjust;
                     break;
-                case "Write Actual Sizes":
+                case "Write actual sizes":
                     RowColumnHandling = RowColumnSizeHandling.WriteActualSizes;
                     break;
             }

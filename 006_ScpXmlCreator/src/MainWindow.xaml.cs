@@ -272,7 +272,7 @@ namespace ScpXmlCreator
         private void Window_ContentRendered( object sender, EventArgs e )
         {
             // Shown after first render so the warning appears over the visible window.
-            if ( Common.DataHandling == ExcelDataHandling.UserDefinedRanges )
+            if ( Common.DataHandling == DataHandling.UserDefined )
             {
                 System.Windows.MessageBox.Show( "You have chosen to use user specified data ranges." + Environment.NewLine + Environment.NewLine +
                     "Make sure you have defined your data ranges in Excel before running this application.", "Data Range Warning", MessageBoxButton.OK, MessageBoxImage.Warning );

@@ -10,7 +10,6 @@ namespace ScpXmlCreator {
     using System.Diagnostics;
     using ScpXmlCreator.Languages;
     using Lorrivan.Core;
-    using Lorrivan.CalreVio.AppicationSpecific;
     using Lorrivan.CalreVio.ExcelTypes;
     using Lorrivan.Core.AsposeExtensions;
     using ScpXmlCreator.Properties;

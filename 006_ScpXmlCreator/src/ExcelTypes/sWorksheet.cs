@@ -59,7 +59,7 @@ namespace ScpXmlCreator.ExcelTypes {
         /// </summary>
         private object AdjustRowColumns() {
             //Recall this method may just add a blank element.
-            if (Common.RowColumnHandling == RowColumnSizeHandling.NoAdjust ||
+            if (Common.RowColumnHandling == RowColumnSizeHandling.DoNotAdjust ||
                 Common.RowColumnHandling == RowColumnSizeHandling.AutoAdjust) {
                 return null;
             }
