@@ -63,14 +63,6 @@ namespace Lorrivan.Core.AsposeExtensions.Excel
         }
 
         /// <summary>
-        /// Converts the WPF colour through W.GetColor before it is applied.
-        /// </summary>
-        public static Cell SetColorStyle(this Cell c, System.Windows.Media.Color backgroundColor)
-        {
-            return c.SetColorStyle(Color.Black, W.GetColor(backgroundColor));
-        }
-        
-        /// <summary>
         /// Fill shows only with the Solid pattern, so the pattern is set together with
         /// ForegroundColor.
         /// </summary>
@@ -83,6 +75,14 @@ namespace Lorrivan.Core.AsposeExtensions.Excel
 
             c.SetStyle(s);
             return c;
+        }
+
+        /// <summary>
+        /// Converts the WPF colour through W.GetColor before it is applied.
+        /// </summary>
+        public static Cell SetColorStyle(this Cell c, System.Windows.Media.Color backgroundColor)
+        {
+            return c.SetColorStyle(Color.Black, W.GetColor(backgroundColor));
         }
 
         /// <summary>
