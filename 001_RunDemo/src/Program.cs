@@ -24,7 +24,7 @@ namespace RunDemo
             // Both the executable name and the sample path are relative, so they resolve against
             // the current working directory rather than this program's folder.
             System.Diagnostics.ProcessStartInfo pInfo = new System.Diagnostics.ProcessStartInfo("scp.exe");
-            pInfo.Arguments = "Samples\\Complete\\Sample.xml";
+            pInfo.Arguments = "\"Samples\\Complete\\Sample.xml\"";
 
             // Returns without waiting, so the demo exits while the tool may still be running.
             System.Diagnostics.Process.Start(pInfo);

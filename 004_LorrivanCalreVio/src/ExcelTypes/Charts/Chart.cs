@@ -143,7 +143,7 @@ namespace Lorrivan.CalreVio.ExcelTypes.Charts
             if (ws.Cells == null) return;
             if (oChart.Labels != null)
             {
-                Aspose.Cells.Range r = ws.Cells.CreateRange(oChart.Labels.UpperLeftRow, oChart.Labels.UpperLeftColumn, oChart.Labels.LowerRightRow, oChart.Labels.LowerRightColumn);
+                Aspose.Cells.Range r = ws.Cells.CreateRange(oChart.Labels.UpperLeftRow, oChart.Labels.UpperLeftColumn, oChart.Labels.LowerRightRow - oChart.Labels.UpperLeftRow + 1, oChart.Labels.LowerRightColumn - oChart.Labels.UpperLeftColumn + 1);
                 for (int col = 0; col < r.ColumnCount; col++)
                 {
                     for (int row = 0; row < r.RowCount; row++)
