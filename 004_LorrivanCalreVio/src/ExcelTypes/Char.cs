@@ -77,7 +77,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
                             myChar.Font.IsBold = c.Style.Bold.Value;
                         }
 
-                        if (c.Style.Font != string.Empty)
+                        if (!string.IsNullOrEmpty(c.Style.Font))
                         {
                             myChar.Font.Name = c.Style.Font;
                         }

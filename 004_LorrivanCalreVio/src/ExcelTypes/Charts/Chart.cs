@@ -125,7 +125,7 @@ namespace Lorrivan.CalreVio.ExcelTypes.Charts
                         {
                             workChart.NSeries.CategoryData = c.CategoryData.ConvertRangeLocationToStandardExcel();
                         }
-                        if (c.Title != null)
+                        if (c.Title != null && c.Title.Text != null)
                             workChart.AddTitle(c.Title.Text, c.Title.Font, c.Title.FontSize.Value,
                                 c.Title.FontColor, c.Title.Bold.Value, c.Title.Italic.Value);
                     }
