@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
@@ -86,10 +87,8 @@ namespace Lorrivan.DalnoVel
                 }
 
                 XElement actions = definition == null ? null : definition.Element("Actions");
-                if (logFile == null && actions != null)
-                {
-                    logFile = actions.Attribute("log").GetStringValue();
-                }
+                string definitionLog = actions == null ? null : actions.Attribute("log").GetStringValue();
+                logFile = logFile ?? definitionLog;
 
                 Common.NoLog = string.IsNullOrEmpty(logFile);
                 if (!Common.NoLog)
@@ -107,7 +106,8 @@ namespace Lorrivan.DalnoVel
 
                 core.BridevioCellError += delegate
                 {
-                    Tell("Errors were found while processing. They were logged to " + (logFile ?? "the log named in the DalnoVel file") + ".");
+                    // A failure before the export is logged by Core.Process to the log the definition names.
+                    Tell("Errors were found while processing. They were logged to " + string.Join(" or ", new[] { logFile, definitionLog }.Where(l => l != null).Distinct()) + ".");
                 };
 
                 try
