@@ -30,14 +30,17 @@ namespace Aspose.Cells
         public CellArea Area { get; private set; }
         public string Address { get; private set; }
 
-        /// <summary>The text shown in the link's first cell.</summary>
+        /// <summary>The text shown in the link's first cell; when empty the cell shows its own value.</summary>
         public string TextToDisplay
         {
             get { return textToDisplay; }
             set
             {
                 textToDisplay = value;
-                worksheet.Cells[Area.StartRow, Area.StartColumn].PutValue(value);
+                if (!string.IsNullOrEmpty(value))
+                {
+                    worksheet.Cells[Area.StartRow, Area.StartColumn].PutValue(value);
+                }
             }
         }
     }

@@ -6,9 +6,20 @@ using Xunit;
 
 namespace Lorrivan.Tests
 {
-    public class ScpTests
+    public class ScpTests : IDisposable
     {
+        public void Dispose()
+        {
+            Common.ExcelOverride = Common.PdfOverride = Common.HtmlOverride = null;
+            Common.BackgroundProcessing = false;
+        }
+
         private static string Execute(params string[] args)
+        {
+            return Execute(() => { }, args);
+        }
+
+        private static string Execute(Action onExit, params string[] args)
         {
             var console = new StringWriter();
             TextWriter before = Console.Out;
@@ -17,7 +28,7 @@ namespace Lorrivan.Tests
             try
             {
                 var m = new Main();
-                m.ScpExited += new Main.ScpExitedHandler((s, e) => exited++);
+                m.ScpExited += new Main.ScpExitedHandler((s, e) => { exited++; onExit(); });
                 m.Execute(args);
             }
             finally
@@ -36,13 +47,14 @@ namespace Lorrivan.Tests
             File.WriteAllText(definition, "<Actions><Export><Workbook excelFile=\"" + dir + "/Book\" /></Export></Actions>");
             string log = Path.Combine(dir, "logs", "run.log");
 
-            string console = Execute("\"" + definition + "\"", "/b", "/excel=\"" + dir + "/x\"", "/pdf=\"" + dir + "/p\"",
+            string atExit = null;
+            string console = Execute(() => atExit = File.ReadAllText(log), "\"" + definition + "\"", "/b", "/excel=\"" + dir + "/x\"", "/pdf=\"" + dir + "/p\"",
                 "/html=\"" + dir + "/h\"", "/license=\"" + dir + "/license.xml\"", "/log=\"" + log + "\"");
 
             Assert.Equal("", console);
             Assert.Equal(new[] { dir + "/x", dir + "/p", dir + "/h" }, new[] { Common.ExcelOverride, Common.PdfOverride, Common.HtmlOverride });
             Assert.True(Common.BackgroundProcessing);
-            string text = File.ReadAllText(log);
+            string text = atExit;
             Assert.Contains("NEW LOG", text);
             Assert.Contains("The license file " + dir + "/license.xml could not be verified. Processing continues as DalnoVel Basic.", text);
             Assert.Contains("ERROR in Execute", text);
