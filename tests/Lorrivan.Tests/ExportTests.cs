@@ -35,6 +35,7 @@ namespace Lorrivan.Tests
     <Column column=""5"" width=""20"" />
     <Column column=""6"" hidden=""true"" />
     <Row row=""10"" height=""30"" />
+    <Image rc=""R12C2"" imageFile=""{dir}/dot.png"" />
   </Worksheet>
   <Worksheet name=""Private"" noPdf=""true"" noHtml=""true""><C rc=""R1C1"">secret</C></Worksheet>
 </Workbook></Export></Actions>";
@@ -46,6 +47,10 @@ namespace Lorrivan.Tests
         {
             string dir = Engine.NewDir();
             File.WriteAllText(Path.Combine(dir, "styles.xml"), Styles);
+            using (var dot = new Bitmap(2, 2))
+            {
+                dot.Save(Path.Combine(dir, "dot.png"), System.Drawing.Imaging.ImageFormat.Png);
+            }
             string log = Engine.Run(Job.Replace("{ext}", extension), dir);
             string excel = Path.Combine(dir, "out", "Report." + extension);
 
@@ -81,6 +86,7 @@ namespace Lorrivan.Tests
             Assert.NotEqual(8.43, ws.Cells.GetColumnWidth(0));
             Assert.Equal(30, ws.Cells.GetRowHeight(9), 1);
             Assert.Equal(Color.Lime.ToArgb(), ws.TabColor.ToArgb());
+            Assert.Equal(new[] { 11, 1 }, ws.Pictures.Select(p => new[] { p.UpperLeftRow, p.UpperLeftColumn }).Single());
             Assert.Equal("secret", wb.Worksheets["Private"].Cells[0, 0].Value);
             using (var fs = File.OpenRead(excel))
             {
