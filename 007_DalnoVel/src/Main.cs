@@ -26,12 +26,12 @@ namespace Lorrivan.DalnoVel
         public void Execute(string[] args)
         {
             CalreVio.Core core = new CalreVio.Core();
-            string logFile = null;
 
             try
             {
                 string xmlFile = Unquote(args[0]);
                 string licenseFile = null;
+                string logFile = null;
                 Common.BackgroundProcessing = false;
                 Common.ExcelOverride = null;
                 Common.PdfOverride = null;
@@ -70,7 +70,7 @@ namespace Lorrivan.DalnoVel
                 try
                 {
                     // DTDs are ignored and no resolver is set, as the definition is read elsewhere.
-                    XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
+                    XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null, CloseInput = true };
                     using (XmlReader reader = XmlReader.Create(new FileStream(xmlFile, FileMode.Open, FileAccess.Read), settings))
                     {
                         definition = XDocument.Load(reader);
