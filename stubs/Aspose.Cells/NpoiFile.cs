@@ -389,14 +389,7 @@ namespace Aspose.Cells
 
             private Style StyleOf(ICellStyle cs)
             {
-                var s = new Style();
-                Font f = FontOf(cs.GetFont(nb));
-                s.Font.Name = f.Name;
-                s.Font.Size = f.Size;
-                s.Font.IsBold = f.IsBold;
-                s.Font.IsItalic = f.IsItalic;
-                s.Font.Underline = f.Underline;
-                s.Font.Color = f.Color;
+                var s = new Style { Font = FontOf(cs.GetFont(nb)) };
                 if (cs.FillPattern == FillPattern.SolidForeground)
                 {
                     s.Pattern = BackgroundType.Solid;

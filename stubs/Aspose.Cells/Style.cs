@@ -80,7 +80,7 @@ namespace Aspose.Cells
             VerticalAlignment = TextAlignmentType.Bottom;
         }
 
-        public Font Font { get; private set; }
+        public Font Font { get; internal set; }
         public Borders Borders { get; private set; }
         public BackgroundType Pattern { get; set; }
         public Color ForegroundColor { get; set; }
