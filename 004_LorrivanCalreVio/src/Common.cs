@@ -112,21 +112,20 @@ namespace Lorrivan.CalreVio
 
         /// <summary>
         /// For each Style property, a value already set on the element is kept and only unset
-        /// values are taken from the parent.
+        /// values are taken from the parent. The result is a new Style, so a stylesheet style
+        /// that several elements share keeps its own values.
         /// </summary>
         private static void OverrideStyles(IWritable o, IWritable parent)
         {
-            if (o.Style == null)
-            {
-                o.Style = new Style();
-            }
+            Style own = o.Style ?? new Style();
+            o.Style = new Style();
 
             var i = typeof(Style).GetProperties();
 
             foreach (PropertyInfo p in i)
             {
                 //first one takes precedence.
-                var startValue = p.GetValue(o.Style, null);
+                var startValue = p.GetValue(own, null);
                 var endValue = p.GetValue(parent.Style, null);
                 var typeName = p.GetBaseType().Name;
                 // A null value means "unset". Strings, colors and border arrays also count as

@@ -69,7 +69,7 @@ namespace Lorrivan.DalnoVel
                 XDocument definition = null;
                 try
                 {
-                    // DTDs are ignored and no resolver is set, as the definition is read elsewhere.
+                    // DTDs are ignored and no resolver is set, so reading the definition fetches no other file.
                     XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null, CloseInput = true };
                     using (XmlReader reader = XmlReader.Create(new FileStream(xmlFile, FileMode.Open, FileAccess.Read), settings))
                     {
@@ -107,7 +107,7 @@ namespace Lorrivan.DalnoVel
                 core.BridevioCellError += delegate
                 {
                     // A failure before the export is logged by Core.Process to the log the definition names.
-                    Tell("Errors were found while processing. They were logged to " + string.Join(" or ", new[] { logFile, definitionLog }.Where(l => l != null).Distinct()) + ".");
+                    Tell("Errors were found while processing. They were logged to " + string.Join(" or ", new[] { logFile, definitionLog }.Where(l => !string.IsNullOrEmpty(l)).Distinct()) + ".");
                 };
 
                 try

@@ -25,12 +25,14 @@ namespace Lorrivan.Tests
         [Fact]
         public void StylesInheritOnlyUnsetValuesFromSheetThenWorkbook()
         {
+            string dir = Engine.NewDir();
+            File.WriteAllText(Path.Combine(dir, "styles.xml"), "<Stylesheet><Styles name=\"M\"><Style name=\"Shared\"><Bold>true</Bold></Style></Styles></Stylesheet>");
             Engine.Run(Definition(
                 @"<Worksheet name=""S""><Style><FontSize>12</FontSize><Italic>true</Italic></Style>
                     <Cell rc=""R1C1""><Value>own</Value><Style><Bold>true</Bold><FontSize>20</FontSize></Style></Cell>
-                    <C rc=""R2C1"">plain</C></Worksheet>
-                  <Worksheet name=""T""><C rc=""R1C1"">book only</C></Worksheet>",
-                workbookChildren: "<Style><Font>Courier New</Font><FontSize>8</FontSize><Italic>false</Italic></Style>"), Engine.NewDir());
+                    <C rc=""R2C1"">plain</C><Cell rc=""R3C1"" style=""Shared"">shared</Cell></Worksheet>
+                  <Worksheet name=""T""><C rc=""R1C1"">book only</C><Cell rc=""R2C1"" style=""Shared"">shared</Cell></Worksheet>",
+                workbookChildren: "<Stylesheet location=\"{dir}/styles.xml\"><UseStyle>M</UseStyle></Stylesheet><Style><Font>Courier New</Font><FontSize>8</FontSize><Italic>false</Italic></Style>"), dir);
 
             Aspose.Cells.Font own = Sheet().Cells[0, 0].GetStyle().Font;
             Assert.Equal(new object[] { true, 20, true, "Courier New" }, new object[] { own.IsBold, own.Size, own.IsItalic, own.Name });
@@ -39,6 +41,8 @@ namespace Lorrivan.Tests
             Aspose.Cells.Font book = Sheet("T").Cells[0, 0].GetStyle().Font;
             Assert.Equal(new object[] { 8, false, "Courier New" }, new object[] { book.Size, book.IsItalic, book.Name });
             Assert.Equal("#", Sheet("T").Cells[0, 0].GetStyle().Custom);
+            Aspose.Cells.Font[] shared = { Sheet().Cells[2, 0].GetStyle().Font, Sheet("T").Cells[1, 0].GetStyle().Font };
+            Assert.Equal(new object[] { true, 12, true, 8 }, new object[] { shared[0].IsBold, shared[0].Size, shared[1].IsBold, shared[1].Size });
         }
 
         [Fact]
@@ -47,10 +51,13 @@ namespace Lorrivan.Tests
             Assert.Equal(12.5, Common.DetermineValue("12.5"));
             Assert.Equal("12a", Common.DetermineValue("12a"));
             Engine.Run(Definition(@"<Worksheet name=""S""><C rc=""R1C1"">007</C><C rc=""R1C2"">abc</C>
-                <RowFill rc=""R2C1"" dlm="","">1,x,&amp;lt;b&amp;gt;</RowFill><Range rc=""R3C1:R3C1""><Value>5</Value></Range></Worksheet>"), Engine.NewDir());
+                <RowFill rc=""R2C1"" dlm="","">1,x,&amp;lt;b&amp;gt;</RowFill><Range rc=""R3C1:R3C1""><Value>5</Value></Range>
+                <RowFill rc=""R4C1""><Style><Bold>true</Bold></Style>inline;styled</RowFill><ColFill rc=""R5C1""><Style><Bold>true</Bold></Style>down;2</ColFill></Worksheet>"), Engine.NewDir());
             Cells cells = Sheet().Cells;
             Assert.Equal(new object[] { 7.0, "abc", 1.0, "x", "<b>", "5" },
                 new[] { cells[0, 0].Value, cells[0, 1].Value, cells[1, 0].Value, cells[1, 1].Value, cells[1, 2].Value, cells[2, 0].Value });
+            Assert.Equal(new object[] { "inline", "styled", "down", 2.0, true, true },
+                new[] { cells[3, 0].Value, cells[3, 1].Value, cells[4, 0].Value, cells[5, 0].Value, cells[3, 1].GetStyle().Font.IsBold, cells[5, 0].GetStyle().Font.IsBold });
         }
 
         [Fact]
@@ -104,7 +111,8 @@ namespace Lorrivan.Tests
                   <PaperSize>A4</PaperSize><PrintArea>R1C1:R5C3</PrintArea><TitleRows>$1:$1</TitleRows><TitleColumns>$A:$A</TitleColumns>
                   <Header><Left>Report &amp;amp; more</Left></Header><Footer><Right>End</Right></Footer>
                   <Breaks><Horizontal row=""5"" /><Vertical column=""2"" /></Breaks></PrintSettings></Worksheet>
-                <Worksheet name=""T""><PrintSettings><Fit zoom=""50"" /><Margins><Top>1.5</Top></Margins><PaperSize>Tabloid</PaperSize></PrintSettings></Worksheet>"),
+                <Worksheet name=""T""><PrintSettings><Fit zoom=""50"" /><Margins><Top>1.5</Top></Margins><PaperSize>Tabloid</PaperSize></PrintSettings></Worksheet>
+                <Worksheet name=""U""><PrintSettings><Fit pagesTall=""3"" pagesWide=""1"" /></PrintSettings></Worksheet>"),
                 dir, LicenseType.Premium);
             Assert.DoesNotContain("ERROR", log);
 
@@ -130,6 +138,8 @@ namespace Lorrivan.Tests
             Assert.Equal(1.5, other.TopMarginInch);
             Assert.Equal(0.75, other.BottomMarginInch);
             Assert.Equal(PaperSizeType.PaperLetter, other.PaperSize);
+            PageSetup fit = Sheet("U").PageSetup;
+            Assert.Equal(new object[] { 3, 1, false }, new object[] { fit.FitToPagesTall, fit.FitToPagesWide, fit.IsPercentScale });
 
             using (var fs = File.OpenRead(Path.Combine(dir, "Book.xls")))
             {
@@ -213,10 +223,10 @@ namespace Lorrivan.Tests
             Assert.Equal("Sheet1", Common.CurrentWorkbook.Worksheets.Single().Name);
 
             File.Copy(Path.Combine(dir, "template.xls"), Path.Combine(dir, "Book.xls"), true);
-            Engine.Run(Definition("<Worksheet name=\"Kept\"><C rc=\"R2C1\">added</C></Worksheet>", "existing=\"true\""), dir);
+            Engine.Run(Definition("<Worksheet name=\"Data\"><C rc=\"R2C1\">first</C></Worksheet><Worksheet name=\"Kept\"><C rc=\"R2C1\">added</C></Worksheet>", "existing=\"true\""), dir);
             Aspose.Cells.Workbook existing = Engine.Open(Path.Combine(dir, "Book.xls"));
-            Assert.Equal(new object[] { "from template", "kept", "added" },
-                new[] { existing.Worksheets["Data"].Cells[0, 0].Value, existing.Worksheets["Kept"].Cells[0, 0].Value, existing.Worksheets["Kept"].Cells[1, 0].Value });
+            Assert.Equal(new object[] { "from template", "first", "kept", "added" },
+                new[] { existing.Worksheets["Data"].Cells[0, 0].Value, existing.Worksheets["Data"].Cells[1, 0].Value, existing.Worksheets["Kept"].Cells[0, 0].Value, existing.Worksheets["Kept"].Cells[1, 0].Value });
 
             log = Engine.Run(Definition(sheet, "existing=\"true\" excelExtension=\"xlsx\"").Replace("Book", "Nothing"), dir);
             Assert.Contains("Did not find existing workbook: " + Path.Combine(dir, "Nothing.xlsx"), log);

@@ -80,6 +80,23 @@ namespace Lorrivan.Tests
         }
 
         [Fact]
+        public void AnEmptyLogSwitchLeavesOnlyTheDefinitionsLogNamed()
+        {
+            string before = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Engine.NewDir();
+            try
+            {
+                File.WriteAllText("def.xml", "<Actions log=\"def.log\"><Export /></Actions>");
+                Assert.Equal("Errors were found while processing. They were logged to def.log." + Environment.NewLine, Execute("def.xml", "/log="));
+                Assert.StartsWith("ZalneVio failed on initialization.", File.ReadAllText("def.log"));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = before;
+            }
+        }
+
+        [Fact]
         public void MissingDefinitionIsToldUnlessBatch()
         {
             string missing = Path.Combine(Engine.NewDir(), "none.xml");

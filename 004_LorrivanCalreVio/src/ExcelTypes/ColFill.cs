@@ -56,7 +56,8 @@ namespace Lorrivan.CalreVio.ExcelTypes
             // be escaped in the XML to split literally.
             var regex = new System.Text.RegularExpressions.Regex(dlm);
 
-            var values = regex.Split(o.Value);
+            // Only the element's own text is split, not that of an inline Style.
+            var values = regex.Split(string.Concat(o.Nodes().OfType<XText>().Select(t => t.Value)));
             return values;
         }
 

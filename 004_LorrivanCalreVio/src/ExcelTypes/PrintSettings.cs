@@ -252,7 +252,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
         {
             int? myTmpVal = null;
 
-            if (xElement != null)
+            if (xElement != null && xElement.Attribute(p) != null)
             {
                 myTmpVal = xElement.Attribute(p).GetIntValue();
             }

@@ -68,9 +68,10 @@ namespace Lorrivan.CalreVio.ExcelTypes
             // The delimiter is treated as a regular expression, so characters such as "|" or "."
             // act as pattern syntax rather than literal separators.
             Regex rx = new Regex(dlm);
-            // Empty content still yields one empty value, and adjacent delimiters yield empty
-            // entries, each of which occupies a column.
-            return rx.Split(o.Value);
+            // Only the element's own text is split, not that of an inline Style. Empty content
+            // still yields one empty value, and adjacent delimiters yield empty entries, each of
+            // which occupies a column.
+            return rx.Split(String.Concat(o.Nodes().OfType<XText>().Select(t => t.Value)));
         }
 
 

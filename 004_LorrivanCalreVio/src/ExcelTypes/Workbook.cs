@@ -161,8 +161,12 @@ namespace Lorrivan.CalreVio.ExcelTypes
                     //open an existing workbook
                     if (File.Exists(Common.CurrentInternalWorkbook.ExcelFile))
                     {
-                        // The existing file is opened again for each worksheet processed.
-                        Common.CurrentWorkbook.Open(Common.CurrentInternalWorkbook.ExcelFile);
+                        // The existing file is opened once, for the first worksheet, so later
+                        // worksheets keep what the earlier ones wrote.
+                        if (ws == Common.CurrentInternalWorkbook.Worksheets[0])
+                        {
+                            Common.CurrentWorkbook.Open(Common.CurrentInternalWorkbook.ExcelFile);
+                        }
                         Common.CurrentWorksheet = Common.CurrentWorkbook.Worksheets[ws.Name];
                     }
                     else
