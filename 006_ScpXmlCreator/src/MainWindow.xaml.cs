@@ -121,10 +121,7 @@ namespace ScpXmlCreator
             }
 
             //Make sure SCP output directory exists, else create it
-            fi = FileOperations.GetValidFile( this.tbOutputScpDirectory.Text );
-            // The directory test uses GetValidFile's DirectoryName, but the folder created is the
-            // full text-box path.
-            if ( !Directory.Exists( fi.DirectoryName ) )
+            if ( !Directory.Exists( this.tbOutputScpDirectory.Text ) )
             {
                 MessageBoxResult res = System.Windows.MessageBox.Show( "The SCP output directory does not exist. Would you like to create it?", "Create Directory", MessageBoxButton.YesNo );
 
@@ -271,7 +268,9 @@ namespace ScpXmlCreator
 
         private void Window_ContentRendered( object sender, EventArgs e )
         {
-            // Shown after first render so the warning appears over the visible window.
+            // Shown after first render so the warning appears over the visible window. The stored
+            // choice is applied first, as nothing else has set it at start.
+            Common.SetDataRangeHandling( Properties.Settings.Default.DataRangeHandling );
             if ( Common.DataHandling == DataHandling.UserDefined )
             {
                 System.Windows.MessageBox.Show( "You have chosen to use user specified data ranges." + Environment.NewLine + Environment.NewLine +

@@ -95,15 +95,15 @@ namespace ScpXmlCreator {
 
         private void HandleExportOfBody(string value) {
             if (!ScpXmlCreator.Properties.Settings.Default.SplitGeneratedXmlByWorksheet) {
-                this.WriteSplitFile(value, "_body");
+                // The body is what lies between the header (up to the Stylesheet) and the footer.
+                this.WriteSplitFile(Regex.Match(value, @"(?<=/Stylesheet>)[\d\D]*?(?=\s+</Workbook>)").Value, "_body");
             }
             else {
                 //Splitting out all of the stuff per worksheet.
                 Regex wr = new Regex(@"<Workbook[\d\D]+?</Workbook>");
                 Regex wsr = new Regex(@"<Worksheet[\d\D]+?</Worksheet>");
-                // Captures the name attribute only when it is the last attribute before the
-                // closing bracket.
-                Regex wsName = new Regex("<Worksheet[\\d\\D]+?name=\"([\\d\\D]+?)\">");
+                // Captures the value of the name attribute.
+                Regex wsName = new Regex("<Worksheet[^>]*?\\bname=\"([^\"]*)\"");
                 int counter = 0;
                 // Make a match to the bulk body file after the body has been written out and placed.
                 MatchCollection mc = wsr.Matches(wr.Match(value).Value);

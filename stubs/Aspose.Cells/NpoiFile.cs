@@ -200,9 +200,10 @@ namespace Aspose.Cells
                     print.PaperSize = (short)ps.PaperSize;
                 }
                 print.Scale = (short)ps.Zoom;
+                // Set either way: a new .xls sheet starts with fit-to-page on.
+                sheet.FitToPage = (ps.FitToPagesTall > 0 || ps.FitToPagesWide > 0) && !ps.IsPercentScale;
                 if (ps.FitToPagesTall > 0 || ps.FitToPagesWide > 0)
                 {
-                    sheet.FitToPage = !ps.IsPercentScale;
                     print.FitHeight = (short)ps.FitToPagesTall;
                     print.FitWidth = (short)ps.FitToPagesWide;
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Aspose.Cells;
 using Lorrivan.Core.AsposeExtensions.Excel;
@@ -18,7 +19,7 @@ namespace Lorrivan.Tests
 {
     public class CreatorTests
     {
-        /// <summary>An .xls with values, a formula, styles, borders, a merge, a hyperlink and page setup.</summary>
+        /// <summary>An .xls with values, a formula, styles, borders, a merge, a hyperlink and page setup, and a second sheet with a tab colour.</summary>
         private static string Source(string dir)
         {
             var wb = new Workbook();
@@ -40,6 +41,8 @@ namespace Lorrivan.Tests
             ws.Hyperlinks[ws.Hyperlinks.Add(7, 0, 1, 1, "http://example.com/")].TextToDisplay = "Site";
             ws.Cells.SetRowHeight(0, 30);
             ws.Cells.SetColumnWidth(0, 20);
+            ws.Cells.SetRowHeight(7, 25);
+            ws.Cells.SetColumnWidth(3, 15);
             ws.Cells.HideColumn(2);
             ws.Cells.CreateRange(1, 1, 2, 1).Name = "Quantities";
             ws.Cells[2, 0].Characters(0, 3).Font.IsItalic = true;
@@ -48,6 +51,9 @@ namespace Lorrivan.Tests
             ws.PageSetup.PrintArea = "$A$1:$B$4";
             ws.PageSetup.FitToPagesTall = 1;
             ws.PageSetup.FitToPagesWide = 1;
+            Worksheet notes = wb.Worksheets.Add("Notes and more");
+            notes.TabColor = Color.Green;
+            notes.Cells[0, 0].PutValue("note");
             string file = Path.Combine(dir, "Source.xls");
             wb.Save(file);
             return file;
@@ -63,6 +69,7 @@ namespace Lorrivan.Tests
             s.OutputExcelFile = Path.Combine(dir, "out", "Made.xls");
             s.OutputPdf = s.OutputHtml = true;
             s.Excel2007Format = s.CharChecking = false;
+            s.SplitXmlIntoHeaderFooterBody = s.SplitGeneratedXmlByWorksheet = false;
             s.DataRangeHandling = "No data ranges";
             s.RowColumnSizeHandling = "No adjustments";
             if (options != null)
@@ -115,6 +122,7 @@ namespace Lorrivan.Tests
             Assert.Equal("A4", print.Element("PaperSize").Value);
             Assert.Equal("R1C1:R4C2", print.Element("PrintArea").Value);
             Assert.Equal("1", (string)print.Element("Fit").Attribute("pagesTall"));
+            Assert.Null(wb.Elements("Worksheet").Last().Element("PrintSettings").Element("Fit"));
 
             XElement style = XDocument.Load(Path.Combine(dir, "styles.xml")).Root.Element("Styles").Elements("Style")
                 .Single(x => (string)x.Attribute("name") == (string)headerRange.Attribute("style"));
@@ -161,8 +169,8 @@ namespace Lorrivan.Tests
         public void RowAndColumnSizeHandling()
         {
             XElement sizes = Convert(Engine.NewDir(), s => s.RowColumnSizeHandling = "Write actual sizes").Element("Worksheet");
-            Assert.Equal("30", (string)sizes.Elements("Row").Single().Attribute("height"));
-            Assert.Equal("20", (string)sizes.Elements("Column").Single(c => c.Attribute("width") != null).Attribute("width"));
+            Assert.Equal(new[] { "1:30", "8:25" }, sizes.Elements("Row").Select(r => r.Attribute("row").Value + ":" + r.Attribute("height").Value));
+            Assert.Equal(new[] { "1:20", "4:15" }, sizes.Elements("Column").Where(c => c.Attribute("width") != null).Select(c => c.Attribute("column").Value + ":" + c.Attribute("width").Value));
             Assert.Equal("3", (string)sizes.Elements("Column").Single(c => c.Attribute("hidden") != null).Attribute("column"));
             Assert.False(sizes.Element("General").HasElements);
 
@@ -200,6 +208,32 @@ namespace Lorrivan.Tests
             Assert.Contains("'<Actions log=\"Log\\ZalneVio.log\">'", sas);
             Assert.Contains("Source_modified.xml\" /b');", sas);
             Assert.False(File.Exists(Path.Combine(dir, "Source_split.sas")));
+        }
+
+        /// <summary>Writer.Process's split step on the converted workbook: the definition and the split files by name.</summary>
+        private static string Split(string dir, bool byWorksheet, out Dictionary<string, string> files)
+        {
+            XElement wb = Convert(dir, s => { s.SplitXmlIntoHeaderFooterBody = s.AddFileIdentifier = true; s.SplitGeneratedXmlByWorksheet = byWorksheet; });
+            var writer = new Writer();
+            BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(Writer).GetMethod("CreateXmlStart", own).Invoke(writer, new object[] { wb });
+            typeof(Writer).GetField("fi", own).SetValue(writer, new FileInfo(Settings.Default.ExcelFile));
+            typeof(Writer).GetMethod("SplitXDocument", own).Invoke(writer, null);
+            files = Directory.GetFiles(dir, "Source_*.xml").ToDictionary(Path.GetFileName, File.ReadAllText);
+            return typeof(Writer).GetField("xd", own).GetValue(writer).ToString();
+        }
+
+        [Fact]
+        public void SplitFilesPutBackTogetherGiveTheDefinition()
+        {
+            Dictionary<string, string> files;
+            string full = Split(Engine.NewDir(), false, out files);
+            Assert.Equal(new[] { "Source_0000_header.xml", "Source_0001_body.xml", "Source_0002_footer.xml" }, files.Keys.OrderBy(k => k));
+            Assert.True(XNode.DeepEquals(XDocument.Parse(full), XDocument.Parse(string.Join("\n", files.OrderBy(f => f.Key).Select(f => f.Value)))));
+
+            Split(Engine.NewDir(), true, out files);
+            Assert.Equal(new[] { "Source_0000_header.xml", "Source_0001_ws_Report.xml", "Source_0002_ws_Notesandmore.xml", "Source_0003_footer.xml" }, files.Keys.OrderBy(k => k));
+            Assert.Equal("Notes and more", (string)XElement.Parse(files["Source_0002_ws_Notesandmore.xml"]).Attribute("name"));
         }
 
         [Fact]

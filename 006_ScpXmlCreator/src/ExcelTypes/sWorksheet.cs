@@ -54,7 +54,7 @@ namespace ScpXmlCreator.ExcelTypes {
         }
 
         /// <summary>
-        /// Returns null for NoAdjust and AutoAdjust, which XElement.Add ignores, so nothing is
+        /// Returns null for DoNotAdjust and AutoAdjust, which XElement.Add ignores, so nothing is
         /// written for those modes.
         /// </summary>
         private object AdjustRowColumns() {
@@ -71,9 +71,8 @@ namespace ScpXmlCreator.ExcelTypes {
             int maxRow = ws.Cells.MaxDataRow;
             if (Common.RowColumnHandling == RowColumnSizeHandling.WriteActualSizes) {
                 foreach (Row r in ws.Cells.Rows) {
-                    // The strict less-than skips the last data row itself; only rows before it are
-                    // written.
-                    if (r.Index < maxRow) {
+                    // Rows up to and including the last data row are written.
+                    if (r.Index <= maxRow) {
                         double currentRowHeight = ws.Cells.GetRowHeight(r.Index);
                         // 12.75 points is treated as the default height; only other heights are
                         // written. Row numbers are written one-based, so index 0 becomes row 1.
@@ -93,10 +92,10 @@ namespace ScpXmlCreator.ExcelTypes {
                     }
                 }
                 foreach (Column c in ws.Cells.Columns) {
-                    if (c.Index < maxCol) {
+                    if (c.Index <= maxCol) {
                         double currentColWidth = ws.Cells.GetColumnWidth(c.Index);
                         // 8.43 is treated as the default width; as with rows, the last data column
-                        // is skipped and numbers are one-based.
+                        // is included and numbers are one-based.
                         if (currentColWidth != 8.43) {
                             //Add in an entry.
                             xe.Add(new XElement("Column",

@@ -36,10 +36,12 @@ namespace ScpXmlCreator.OptionScreens {
 
         /// <summary>
         /// The label box is shown only for "Create system data ranges"; the string must match the
-        /// ComboBoxItem content exactly.
+        /// ComboBoxItem content exactly. The selected item is read, as Text still holds the
+        /// previous choice during SelectionChanged.
         /// </summary>
         private void cbDataRangeHandling_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            if (this.cbDataRangeHandling.Text == "Create system data ranges") {
+            string choice = ((ComboBoxItem)this.cbDataRangeHandling.SelectedItem).Content.ToString();
+            if (choice == "Create system data ranges") {
                 this.tbDataLabel.Visibility = Visibility.Visible;
                 this.lblDataLabel.Visibility = Visibility.Visible;
             }
@@ -47,7 +49,7 @@ namespace ScpXmlCreator.OptionScreens {
                 this.tbDataLabel.Visibility = Visibility.Hidden;
                 this.lblDataLabel.Visibility = Visibility.Hidden;
             }
-            Common.SetDataRangeHandling(this.cbDataRangeHandling.Text);
+            Common.SetDataRangeHandling(choice);
         }
 
         /// <summary>
