@@ -1,15 +1,16 @@
 // Stand-in for the ADODB COM library (not available here): only the members that
-// Lorrivan.Core.DataSet.ConvertToRecordset calls. The recordset lives in memory: it holds the
+// Lorrivan.Core.DataSet.ConvertToRecordset calls, and a field's name and type for its callers to
+// read back. The recordset lives in memory: it holds the
 // appended fields and the rows added, and a field's Value reads and writes the current row.
 using System.Collections.Generic;
 
 namespace ADODB
 {
-    public enum CursorLocationEnum { adUseNone = 1, adUseServer = 2, adUseClient = 3 }
+    public enum CursorLocationEnum { adUseClient = 3 }
 
-    public enum CursorTypeEnum { adOpenForwardOnly = 0, adOpenKeyset = 1, adOpenDynamic = 2, adOpenStatic = 3 }
+    public enum CursorTypeEnum { adOpenStatic = 3 }
 
-    public enum LockTypeEnum { adLockReadOnly = 1, adLockPessimistic = 2, adLockOptimistic = 3, adLockBatchOptimistic = 4 }
+    public enum LockTypeEnum { adLockOptimistic = 3 }
 
     public enum FieldAttributeEnum { adFldUnspecified = -1, adFldIsNullable = 0x20 }
 

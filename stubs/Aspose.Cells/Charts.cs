@@ -7,7 +7,7 @@ namespace Aspose.Cells.Charts
 {
     public enum ChartType { Area, AreaStacked, Bar, BarStacked, Bubble, Column, ColumnStacked, Doughnut, Line, LineStacked, LineWithDataMarkers, Pie, PieExploded, Radar, Scatter, Surface }
 
-    public enum LabelPositionType { BestFit, Center, InsideBase, InsideEnd, OutsideEnd, Above, Below, Left, Right }
+    public enum LabelPositionType { BestFit }
 
     public class DataLabels
     {
@@ -70,7 +70,7 @@ namespace Aspose.Cells.Charts
 
     public class Title
     {
-        public Title()
+        internal Title()
         {
             TextFont = new Font();
         }

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Aspose.Cells.Drawing
 {
-    public enum PlacementType { MoveAndSize, Move, FreeFloating }
+    public enum PlacementType { MoveAndSize, Move }
 
     public class Picture
     {

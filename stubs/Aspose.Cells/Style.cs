@@ -8,7 +8,7 @@ namespace Aspose.Cells
 
     public enum CellBorderType { None, Thin, Medium, Dashed, Dotted, Thick, Double, Hair, MediumDashed, DashDot, MediumDashDot, DashDotDot, MediumDashDotDot, SlantedDashDot }
 
-    public enum BorderType { TopBorder, BottomBorder, LeftBorder, RightBorder, DiagonalDown, DiagonalUp }
+    public enum BorderType { TopBorder, BottomBorder, LeftBorder, RightBorder }
 
     public enum BackgroundType { None, Solid }
 
@@ -22,7 +22,7 @@ namespace Aspose.Cells
 
     public class Font
     {
-        public Font()
+        internal Font()
         {
             Name = "Arial";
             Size = 10;
@@ -54,7 +54,7 @@ namespace Aspose.Cells
 
     public class Borders
     {
-        internal Border[] Sides = new Border[6];
+        internal Border[] Sides = new Border[4];
 
         internal Borders()
         {
@@ -72,7 +72,7 @@ namespace Aspose.Cells
 
     public class Style
     {
-        public Style()
+        internal Style()
         {
             Font = new Font();
             Borders = new Borders();

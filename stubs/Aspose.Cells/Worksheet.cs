@@ -98,7 +98,7 @@ namespace Aspose.Cells
         internal readonly byte[][] HeaderPictures = new byte[3][];
         internal readonly byte[][] FooterPictures = new byte[3][];
 
-        public PageSetup()
+        internal PageSetup()
         {
             Zoom = 100;
             TopMarginInch = BottomMarginInch = 0.75;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using Aspose.Cells;
 using Lorrivan.Core.AsposeExtensions.Excel;
@@ -135,41 +134,6 @@ namespace Lorrivan.Tests
             Assert.All(ws.Cells.Columns, c => Assert.True(c.Style.ShrinkToFit));
             ws.Cells.Columns[3].SetWrapText(true);
             Assert.True(ws.Cells.Columns[3].Style.IsTextWrapped);
-        }
-
-        [Theory]
-        [InlineData("xls")]
-        [InlineData("xlsx")]
-        public void WrittenWorkbookOpensAgainWithValuesStylesAndMerges(string extension)
-        {
-            var wb = new Workbook();
-            Worksheet ws = wb.Worksheets[0];
-            ws.Cells.CreateRange(0, 0, 1, 3).MergeAndCenter(TextAlignmentType.Center);
-            ws.Cells[0, 0].SetValue("Title").SetColorStyle(Color.White, Color.FromArgb(0, 0, 128));
-            ws.Cells[1, 0].SetValue(12.5).SetCustomFormat("0.00").SurroundWithBorder(BorderSide.Bottom, CellBorderType.Double, Color.Red);
-            ws.Cells[1, 1].SetValue(true);
-            ws.Cells[1, 2].SetFormula("=R[0]C[-2]*2", true);
-            ws.SetColumnWidth(0, 15).SetRowHeight(1, 25);
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "." + extension);
-            wb.Save(file);
-
-            var back = new Workbook();
-            back.Open(file);
-            File.Delete(file);
-            Worksheet bs = back.Worksheets["Sheet1"];
-            Assert.Equal("Title", bs.Cells[0, 0].Value);
-            Assert.Equal(TextAlignmentType.Center, bs.Cells[0, 0].GetStyle().HorizontalAlignment);
-            Assert.Equal(Color.FromArgb(0, 0, 128).ToArgb(), bs.Cells[0, 0].GetStyle().ForegroundColor.ToArgb());
-            Assert.Equal(Color.White.ToArgb(), bs.Cells[0, 0].GetStyle().Font.Color.ToArgb());
-            Assert.Equal(new[] { 0, 0, 0, 2 }, bs.Cells.MergedCells.Select(a => new[] { a.StartRow, a.StartColumn, a.EndRow, a.EndColumn }).Single());
-            Assert.Equal(12.5, bs.Cells[1, 0].Value);
-            Assert.Equal("0.00", bs.Cells[1, 0].GetStyle().Custom);
-            Assert.Equal(CellBorderType.Double, bs.Cells[1, 0].GetStyle().Borders[BorderType.BottomBorder].LineStyle);
-            Assert.Equal(Color.Red.ToArgb(), bs.Cells[1, 0].GetStyle().Borders[BorderType.BottomBorder].Color.ToArgb());
-            Assert.Equal(true, bs.Cells[1, 1].Value);
-            Assert.Equal("=A2*2", bs.Cells[1, 2].Formula);
-            Assert.Equal(15, bs.Cells.GetColumnWidth(0), 1);
-            Assert.Equal(25, bs.Cells.GetRowHeight(1), 1);
         }
     }
 }

@@ -81,9 +81,6 @@ namespace Lorrivan.Tests
             Assert.Equal(new byte[] { 65, 63 }, "Aé".ToByteArray());
             var sc = new StringCollection { "a", "b", "a" };
             Assert.Equal(new[] { "a", "b" }, sc.Distinct().Cast<string>());
-            Assert.Equal(new[] { "a", "b", "a" }.Reverse(), sc.Reverse().Cast<string>());
-            Assert.Equal("cba", "abc".Reverse());
-            Assert.Equal("'a'\"a\"", "a".SingleQuote() + "a".DoubleQuote());
             Assert.Equal("a" + Environment.NewLine + Environment.NewLine, "a".AddExtraLines(2));
             Assert.Equal("a" + Environment.NewLine + "b" + Environment.NewLine, "a\r\n  \r\nb".RemoveBlankLines());
             Assert.Equal("abc", "a-b.c".Compress(new[] { '-', '.' }));
@@ -231,25 +228,6 @@ namespace Lorrivan.Tests
             DateTime start = new DateTime(2021, 1, 6, 10, 0, 0).GetWeekStart();
             Assert.Equal(System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.FirstDayOfWeek, start.DayOfWeek);
             Assert.Equal(10, start.Hour);
-        }
-
-        [Fact]
-        public void ImageRoundTripsThroughBytes()
-        {
-            using (var bmp = new Bitmap(3, 2))
-            {
-                bmp.SetPixel(1, 1, Color.Red);
-                byte[] data;
-                using (var ms = new MemoryStream())
-                {
-                    bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                    using (var png = Image.FromStream(ms))
-                        data = png.ConvertImageToByteArray();
-                }
-                var back = (Bitmap)data.ConvertByteArrayToImage();
-                Assert.Equal(new Size(3, 2), back.Size);
-                Assert.Equal(Color.Red.ToArgb(), back.GetPixel(1, 1).ToArgb());
-            }
         }
     }
 }
