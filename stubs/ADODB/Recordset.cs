@@ -1,7 +1,7 @@
 // Stand-in for the ADODB COM library (not available here): only the members that
 // Lorrivan.Core.DataSet.ConvertToRecordset calls, and a field's name and type for its callers to
-// read back. The recordset lives in memory: it holds the
-// appended fields and the rows added, and a field's Value reads and writes the current row.
+// read back. The recordset lives in memory: it holds the appended fields and the rows added, and a
+// field's Value reads and writes the current row.
 using System.Collections.Generic;
 
 namespace ADODB
