@@ -99,9 +99,11 @@ namespace Lorrivan.Core
             {
                 string value = DetermineValue(p);
 
-                // A failed parse overwrites the default with DateTime.MinValue, so the default
-                // holds only for a null object.
-                DateTime.TryParse(value, out result);
+                // A failed parse keeps the default.
+                if (!DateTime.TryParse(value, out result))
+                {
+                    result = defaultValue;
+                }
             }
 
             return result;
@@ -210,9 +212,9 @@ namespace Lorrivan.Core
 
                 foreach (PropertyInfo pi in pia)
                 {
-                    // A null property value throws unless converted to DBNull, because DataRow
-                    // does not accept null.
-                    dr[pi.Name] = pi.GetValue(item, null);
+                    // A null property value is converted to DBNull, because DataRow does not
+                    // accept null.
+                    dr[pi.Name] = pi.GetValue(item, null) ?? DBNull.Value;
                 }
 
                 dr.EndEdit();

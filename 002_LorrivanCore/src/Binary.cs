@@ -74,9 +74,12 @@ namespace Lorrivan.Core
         public static void WriteHex(this BinaryWriter bw, int start, string hex)
         {
             byte[] parsedArray = null;
-            // A string that fails to parse yields null, so after the seek nothing is written and
-            // no error is raised.
+            // A null string writes nothing after the seek; one that fails to parse raises an error.
             parsedArray = ParseHex(hex);
+            if (parsedArray == null && hex != null)
+            {
+                throw new FormatException("Not an even count of hex digits: " + hex);
+            }
             bw.Seek(start, SeekOrigin.Begin);
             if (parsedArray != null)
             {
@@ -155,9 +158,8 @@ namespace Lorrivan.Core
                 int byteMatchingCount = 0;
                 if (i > availableBytes)
                 {
-                    // Zero means both "not found" and "found at index 0", so callers cannot tell
-                    // them apart.
-                    return 0;
+                    // -1 means "not found", as 0 is a match at the start.
+                    return -1;
                 }
 
                 for (int j = 0; j < bytesToFind.Length; j++)
@@ -179,7 +181,7 @@ namespace Lorrivan.Core
 
                 }
             }
-            return 0;
+            return -1;
 
         }
 
@@ -192,17 +194,15 @@ namespace Lorrivan.Core
         public static int GetLastOccurrence(this byte[] bytes, byte[] bytesToFind)
         {
             //note that only 4 byte hex values are found.
-            int result = 0;
+            int result = -1;
             // Only the first four bytes of bytesToFind are compared, and it throws if fewer than
             // four are given.
             int findThisNumber = BitConverter.ToInt32(bytesToFind, 0);
-            for (int i = bytes.Length; i > 0; i--)
+            for (int i = bytes.Length; i >= 0; i--)
             {
-                // Requiring i - 4 > 0 means offsets 0 through 4 are never tested.
-                if (i - 4 > 0)
+                // Every offset down to 0 is tested where four bytes still fit before the end.
+                if (i + 4 <= bytes.Length)
                 {
-                    // Subset returns a zeroed array when i + 4 passes the end, so the first few
-                    // loop steps compare against zeros.
                     int candidate = BitConverter.ToInt32(bytes.Subset(i, 4), 0);
                     if (candidate == findThisNumber)
                     {

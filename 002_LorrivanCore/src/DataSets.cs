@@ -51,9 +51,8 @@ namespace Lorrivan.Core
                         // cast.
                         if (s != "")
                         {
-                            // hh is the 12-hour clock with no AM or PM marker, and ss.ssss repeats
-                            // seconds rather than fractions.
-                            s = ((DateTime)dr[i]).ToString("ddMMMyyyy:hh:mm:ss.ssss");
+                            // HH is the 24-hour clock and ffff the fraction of the second.
+                            s = ((DateTime)dr[i]).ToString("ddMMMyyyy:HH:mm:ss.ffff");
                         }
                     }
 

@@ -58,10 +58,8 @@ namespace Lorrivan.Core
             bool retVal = false;
 
             DateTime dateParsed;
-            DateTime.TryParse(s.ToString(), out dateParsed);
-            // A failed parse leaves dateParsed at default with zero ticks, so any unparseable
-            // value counts as epochal, not only a literal 0001-01-01 00:00.
-            if (dateParsed.Ticks == 0)
+            // Only a value that parses to 0001-01-01 00:00 counts as epochal.
+            if (DateTime.TryParse(s.ToString(), out dateParsed) && dateParsed.Ticks == 0)
             {
                 retVal = true;
             }
@@ -75,6 +73,14 @@ namespace Lorrivan.Core
             // results match across machines.
             CultureInfo ciCurr = CultureInfo.CreateSpecificCulture("no"); //Norway culture uses standard ISO 8601 week numbering
             Calendar cal = ciCurr.Calendar;
+            // The calendar's rule alone gives week 53 for late December days of ISO week 1: Monday
+            // to Wednesday take the week number of their Thursday.
+            DayOfWeek day = cal.GetDayOfWeek(dt);
+            if (day >= DayOfWeek.Monday && day <= DayOfWeek.Wednesday)
+            {
+                dt = dt.AddDays(3);
+            }
+
             int weekNum = cal.GetWeekOfYear(dt, ciCurr.DateTimeFormat.CalendarWeekRule, ciCurr.DateTimeFormat.FirstDayOfWeek);
             return weekNum;
         }

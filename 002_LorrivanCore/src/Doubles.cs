@@ -50,8 +50,11 @@ namespace Lorrivan.Core
                 else
                 {
                     string s = Basic.DetermineValue(p);
-                    // A failed parse sets result to 0, not to the default.
-                    double.TryParse(s, out result);
+                    // A failed parse keeps the default.
+                    if (!double.TryParse(s, out result))
+                    {
+                        result = defaultValue;
+                    }
                 }
             }
 

@@ -140,7 +140,7 @@ namespace Lorrivan.Core
             if (string.IsNullOrEmpty(fileName))
             {
                 //someone passed us an empty string
-                return file = new FileInfo(Path.GetPathRoot(Path.GetTempFileName()));
+                return file = new FileInfo(Path.GetPathRoot(Path.GetTempPath()));
             }
 
             try
@@ -150,7 +150,7 @@ namespace Lorrivan.Core
             catch
             {
                 //file caused issues, so lets return a Fileinfo for the the temp file the volume which may always be valid
-                file = new FileInfo(Path.GetPathRoot(Path.GetTempFileName()));
+                file = new FileInfo(Path.GetPathRoot(Path.GetTempPath()));
             }
 
             return file;

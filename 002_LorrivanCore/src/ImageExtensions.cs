@@ -30,6 +30,7 @@ namespace Lorrivan.Core
             using(MemoryStream ms = new MemoryStream())
             {
                 ms.Write(Data, 0, Data.Length);
+                ms.Position = 0;
                 // The pixels are copied into a new bitmap so the result does not depend on the
                 // stream disposed at the end of the using block.
                 Bitmap bm = new Bitmap(ms);

@@ -59,9 +59,11 @@ namespace Lorrivan.Core
                     string s = Basic.DetermineValue(p);
                     if (s != "")
                     {
-                        // A failed parse sets result to 0, so the default survives only for null,
-                        // unsupported arrays or empty text.
-                        int.TryParse(s, out result);
+                        // A failed parse keeps the default.
+                        if (!int.TryParse(s, out result))
+                        {
+                            result = defaultValue;
+                        }
                     }
                 }
             }

@@ -16,22 +16,32 @@ namespace Lorrivan.Core
         /// <summary>
         /// Holds all the recorded properties for a given class type.
         /// </summary>
+        [ThreadStatic]
         private static Dictionary<string, PropertyInfo> allProperties;
 
         /// <summary>
         /// Holds the last recorded parent name.
         /// </summary>
+        [ThreadStatic]
         private static string lastParent;
 
         /// <summary>
         /// Holds the last recorded declaring type name.
         /// </summary>
+        [ThreadStatic]
         private static string lastDeclaringType;
 
         /// <summary>
         /// Holds the last full name for a given property type.
         /// </summary>
+        [ThreadStatic]
         private static string lastFullName;
+
+        /// <summary>
+        /// Holds the types being walked, from the outermost down, so a cycle is not walked again.
+        /// </summary>
+        [ThreadStatic]
+        private static List<Type> typesInPath;
 
         #endregion - Fields -
 
@@ -107,22 +117,29 @@ namespace Lorrivan.Core
         }
 
         /// <summary>
-        /// The recursion keeps its results in static fields, so they are reset after each call;
-        /// concurrent calls on different threads would share that state.
+        /// The recursion keeps its results in per-thread static fields, so they are reset after
+        /// each call, also when it throws.
         /// </summary>
         public static Dictionary<string, PropertyInfo> GetAllPropertyNames(this Type t)
         {
             Dictionary<string, PropertyInfo> fullNames = new Dictionary<string, PropertyInfo>();
-            Dictionary<string, PropertyInfo> names = RecursePropertyNames(t);
-
-            foreach(KeyValuePair<string, PropertyInfo> pair in names)
+            try
             {
-                fullNames.Add(pair.Key, pair.Value);
-            }
+                Dictionary<string, PropertyInfo> names = RecursePropertyNames(t);
 
-            // clear the recursions to prevent recursive errors on the next call.
-            allProperties = null;
-            lastParent = null;
+                foreach(KeyValuePair<string, PropertyInfo> pair in names)
+                {
+                    fullNames.Add(pair.Key, pair.Value);
+                }
+            }
+            finally
+            {
+                // clear the recursions to prevent recursive errors on the next call.
+                allProperties = null;
+                lastParent = null;
+                lastFullName = null;
+                typesInPath = null;
+            }
 
             return fullNames;
         }
@@ -139,7 +156,10 @@ namespace Lorrivan.Core
             if (allProperties == null)
             {
                 allProperties = new Dictionary<string, PropertyInfo>();
+                typesInPath = new List<Type>();
             }
+
+            typesInPath.Add(t);
 
             string fullName = string.Empty;
             
@@ -155,10 +175,10 @@ namespace Lorrivan.Core
                     p.DeclaringType.IsClass && !p.PropertyType.IsPrimitive)
                 {
                     // Properties that are neither classes nor DateTime hang off the last recorded
-                    // full name instead of the parent chain.
+                    // full name instead of the parent chain, or off the type's prefix before one.
                     if (!(p.PropertyType.IsClass || p.PropertyType == typeof(DateTime)))
                     {
-                        fullName = lastFullName + '.' + p.Name;
+                        fullName = (lastFullName ?? p.PropertyType.Namespace + '.' + p.DeclaringType.Name) + '.' + p.Name;
                     }
                     else
                     {
@@ -184,15 +204,19 @@ namespace Lorrivan.Core
                         }
                     }
 
-                    // Add throws if the same full name is produced twice, for example by a type
-                    // that refers back to itself.
+                    // Add throws if the same full name is produced twice.
                     allProperties.Add(fullName, p);
 
-                    // Recurse
-                    RecursePropertyNames(p.PropertyType);
+                    // Recurse, unless the type is already being walked (a type that refers back
+                    // to itself or to a type above it).
+                    if (!typesInPath.Contains(p.PropertyType))
+                    {
+                        RecursePropertyNames(p.PropertyType);
+                    }
                 }
             }
 
+            typesInPath.Remove(t);
             return allProperties;
         }
 

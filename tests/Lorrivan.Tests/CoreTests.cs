@@ -22,6 +22,8 @@ namespace Lorrivan.Tests
 
         public class Row { public string Name { get; set; } public int? Size { get; set; } }
 
+        public class Node { public decimal Amount { get; set; } public Node Next { get; set; } }
+
         [Fact]
         public void BasicConvertsWordsNumbersAndColors()
         {
@@ -48,7 +50,7 @@ namespace Lorrivan.Tests
 
             Assert.Equal(new DateTime(2020, 1, 2), "2020-01-02".GetDateTimeValue());
             Assert.Null("junk".GetDateTimeValueNullable());
-            Assert.Equal(DateTime.MinValue, "junk".GetDateTimeValue(new DateTime(2000, 1, 1)));
+            Assert.Equal(new DateTime(2000, 1, 1), "junk".GetDateTimeValue(new DateTime(2000, 1, 1)));
         }
 
         [Fact]
@@ -59,14 +61,14 @@ namespace Lorrivan.Tests
             Assert.Equal(65536, BitConverter.GetBytes(65536).GetIntValue());
             Assert.Equal(-7, new byte[] { 1, 2, 3 }.GetIntValue(-7));
             Assert.Equal(int.MinValue, ((object)null).GetIntValue());
-            Assert.Equal(0, "abc".GetIntValue(9));
+            Assert.Equal(9, "abc".GetIntValue(9));
             Assert.Equal(42, "42".GetIntValue());
             Assert.Equal(20, 17.RoundToNearestFactor(5));
             Assert.Equal((short)258, new byte[] { 2, 1 }.GetShortValue());
 
             Assert.Equal(2.5, BitConverter.GetBytes(2.5).GetDoubleValue());
             Assert.True(double.IsNaN(((object)null).GetDoubleValue()));
-            Assert.Equal(0, "abc".GetDoubleValue(3));
+            Assert.Equal(3, "abc".GetDoubleValue(3));
             Assert.Equal(1.5, "1.5".GetDoubleValue());
         }
 
@@ -100,6 +102,7 @@ namespace Lorrivan.Tests
             Assert.Equal("T", dt.TableName);
             Assert.Equal(typeof(int), dt.Columns["Size"].DataType);
             Assert.Equal(3, dt.Rows.Count);
+            Assert.True(new List<Row> { new Row() }.ToDataTable("N").Rows[0].IsNull("Size"));
 
             DataTable distinct = dt.SelectDistinct("Name", "Size");
             Assert.Equal(new[] { "a", "b" }, distinct.Rows.Cast<DataRow>().Select(r => (string)r["Name"]));
@@ -123,14 +126,14 @@ namespace Lorrivan.Tests
             var dt = new DataTable();
             dt.Columns.Add("$cost-" + new string('x', 30) + "aeiou", typeof(string));
             dt.Columns.Add("When", typeof(DateTime));
-            dt.Rows.Add("v", new DateTime(2021, 3, 4, 13, 5, 6));
+            dt.Rows.Add("v", new DateTime(2021, 3, 4, 13, 5, 6, 250));
             dt.Rows.Add("w", DBNull.Value);
             string file = Path.GetTempFileName();
             dt.CreateDelimitedFile(file);
             string[] lines = File.ReadAllLines(file);
             File.Delete(file);
             Assert.Equal("cst" + new string('x', 29) + "\tWhen", lines[0]);
-            Assert.Equal("v\t04Mar2021:01:05:06.06", lines[1]);
+            Assert.Equal("v\t04Mar2021:13:05:06.2500", lines[1]);
             Assert.Equal("w\t", lines[2]);
         }
 
@@ -155,8 +158,10 @@ namespace Lorrivan.Tests
             Assert.Equal(new byte[] { 9, 9, 4, 3, 2, 1, 9, 9, 10, 11, 1, 9 }, all);
 
             Assert.Equal(2, all.GetFirstOccurrence(new byte[] { 4, 3, 2 }));
-            Assert.Equal(0, all.GetFirstOccurrence(new byte[] { 7, 7 }));
+            Assert.Equal(-1, all.GetFirstOccurrence(new byte[] { 7, 7 }));
             Assert.Equal(6, all.GetLastOccurrence(new byte[] { 9, 9, 10, 11 }));
+            Assert.Equal(0, all.GetLastOccurrence(new byte[] { 9, 9, 4, 3 }));
+            Assert.Equal(-1, all.GetLastOccurrence(new byte[4]));
             Assert.Equal(new byte[] { 10, 11 }, all.Subset(8, 2));
             Assert.Equal(new byte[] { 0, 0 }, all.Subset(11, 2));
             Assert.Empty(all.Subset(-1, 2));
@@ -181,6 +186,7 @@ namespace Lorrivan.Tests
             Assert.Equal(typeof(int), typeof(Inner).GetProperty("Count").GetBaseType());
             Assert.Equal(typeof(string), typeof(Inner).GetProperty("Name").GetBaseType());
             Assert.ThrowsAny<Exception>(() => typeof(Outer).SetDeepValue(new Outer(), "Child.Name", "x"));
+            Assert.Equal(new[] { "System.Node.Amount", "Lorrivan.Tests.Node.Next" }, typeof(Node).GetAllPropertyNames().Keys);
         }
 
         [Fact]
@@ -221,7 +227,7 @@ namespace Lorrivan.Tests
             Assert.True("2020-01-01".IsDateTime());
             Assert.False("nope".IsDateTime());
             Assert.True(((object)"2020-01-01").IsDateTime());
-            Assert.True(((object)"nope").IsEpochalDateTime());
+            Assert.False(((object)"nope").IsEpochalDateTime());
             Assert.False(((object)"2020-01-01").IsEpochalDateTime());
             Assert.Equal(1, new DateTime(2021, 1, 4).GetWeekNumber());
             Assert.Equal(53, new DateTime(2021, 1, 3).GetWeekNumber());
