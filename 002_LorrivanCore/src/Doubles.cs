@@ -50,8 +50,9 @@ namespace Lorrivan.Core
                 else
                 {
                     string s = Basic.DetermineValue(p);
-                    // A failed parse keeps the default.
-                    if (!double.TryParse(s, out result))
+                    // Text is read with a period for decimals whatever the machine's culture, as the
+                    // definitions write it; a failed parse keeps the default.
+                    if (!double.TryParse(s, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out result))
                     {
                         result = defaultValue;
                     }

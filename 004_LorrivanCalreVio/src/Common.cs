@@ -71,9 +71,9 @@ namespace Lorrivan.CalreVio
         internal static object DetermineValue(string value)
         {
             double num;
-            // Parses with the current culture, so "1,5" may become a number or stay text depending
-            // on the machine.
-            var result = Double.TryParse(value, out num);
+            // Definitions write numbers with a period, so they are parsed the same on every
+            // machine whatever its culture.
+            var result = Double.TryParse(value, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out num);
             if (!result)
             {
                 return value;

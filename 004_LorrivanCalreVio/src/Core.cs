@@ -56,6 +56,7 @@ namespace Lorrivan.CalreVio
                     StreamReader stringRdr = new StreamReader(xmlFile);
 
                     Match logFileMatch = logFileRegex.Match(stringRdr.ReadToEnd());
+                    stringRdr.Close();
 
                     if (logFileMatch.Success)
                     {

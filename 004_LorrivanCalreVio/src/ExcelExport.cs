@@ -49,9 +49,10 @@ namespace Lorrivan.CalreVio
 
         public void ConvertXml(List<Workbook> workbooks)
         {
-            try
+            // Each workbook has its own try, so an error in one still lets the others be written.
+            foreach (Workbook wb in workbooks)
             {
-                foreach (Workbook wb in workbooks)
+                try
                 {
                     // Create an empty Excel Workbook.
                     Common.CurrentWorkbook = new Aspose.Cells.Workbook();
@@ -79,8 +80,7 @@ namespace Lorrivan.CalreVio
                     // Set the current internal workbook
                     Common.CurrentInternalWorkbook = wb;
 
-                    // The cast throws if Use1904Dates is null, which the outer handler catches,
-                    // abandoning this and all remaining workbooks.
+                    // Use1904Dates is always read, false when the attribute is absent.
                     Common.CurrentWorkbook.Settings.Date1904 = (bool)wb.Use1904Dates;
                     // Worksheets are written before charts are inserted, and the file is saved
                     // last so it contains both.
@@ -88,11 +88,11 @@ namespace Lorrivan.CalreVio
                     HandleCharting(wb);
                     SaveFile(wb);
                 }
-            }
 
-            catch (Exception ex)
-            {
-                Logging.WriteLogMessage(MethodBase.GetCurrentMethod().Name, ex, "");
+                catch (Exception ex)
+                {
+                    Logging.WriteLogMessage(MethodBase.GetCurrentMethod().Name, ex, "");
+                }
             }
         }
 
@@ -186,7 +186,7 @@ namespace Lorrivan.CalreVio
                         pdfWorkbook.Save(wb.PdfFile, FileFormatType.Pdf);
                         f = fi.FullName;
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         if (!Common.BackgroundProcessing)
                         {
@@ -195,10 +195,12 @@ namespace Lorrivan.CalreVio
                             Console.ForegroundColor = ConsoleColor.Red;
                             Console.Beep();
                             Console.WriteLine("ERROR: The PDF file appears to be open.");
+                            Console.WriteLine("Exception seen was: " + ex);
                             Console.ForegroundColor = cc;
                         }
 
                         Logging.WriteLogMessage("The PDF file appears to be open.");
+                        Logging.WriteLogMessage("Exception seen was: " + ex);
                     }
                 }
 

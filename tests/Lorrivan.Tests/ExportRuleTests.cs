@@ -40,15 +40,30 @@ namespace Lorrivan.Tests
             Assert.Equal(new object[] { false, 12, true, "Courier New" }, new object[] { plain.IsBold, plain.Size, plain.IsItalic, plain.Name });
             Aspose.Cells.Font book = Sheet("T").Cells[0, 0].GetStyle().Font;
             Assert.Equal(new object[] { 8, false, "Courier New" }, new object[] { book.Size, book.IsItalic, book.Name });
-            Assert.Equal("#", Sheet("T").Cells[0, 0].GetStyle().Custom);
+            Assert.Equal(string.Empty, Sheet("T").Cells[0, 0].GetStyle().Custom);
             Aspose.Cells.Font[] shared = { Sheet().Cells[2, 0].GetStyle().Font, Sheet("T").Cells[1, 0].GetStyle().Font };
             Assert.Equal(new object[] { true, 12, true, 8 }, new object[] { shared[0].IsBold, shared[0].Size, shared[1].IsBold, shared[1].Size });
+
+            XElement bordered = XElement.Parse("<Style><Font>Arial</Font><Borders><Top lineStyle=\"Thin\" /></Borders></Style>");
+            CalreVio.ExcelTypes.Style a = CalreVio.ExcelTypes.Style.DetermineStyle(bordered), b = CalreVio.ExcelTypes.Style.DetermineStyle(bordered);
+            Assert.True(a == b);
+            Assert.Equal(a.GetHashCode(), b.GetHashCode());
         }
 
         [Fact]
         public void NumbersBecomeNumbersExceptInRanges()
         {
             Assert.Equal(12.5, Common.DetermineValue("12.5"));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(12.5, Common.DetermineValue("12.5"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
             Assert.Equal("12a", Common.DetermineValue("12a"));
             Engine.Run(Definition(@"<Worksheet name=""S""><C rc=""R1C1"">007</C><C rc=""R1C2"">abc</C>
                 <RowFill rc=""R2C1"" dlm="","">1,x,&amp;lt;b&amp;gt;</RowFill><Range rc=""R3C1:R3C1""><Value>5</Value></Range>
@@ -68,15 +83,19 @@ namespace Lorrivan.Tests
                 <Cell rc=""R2C1""><Value>9</Value><Formula>R[-1]C[1]</Formula></Cell>
                 <C rc=""R3C1"">=R2C1*2</C>
                 <Range rc=""R4C1:R4C2""><Formula>=1</Formula></Range>
-                <Range rc=""R5C1:R5C2""><Value>v</Value><Formula>A1</Formula></Range></Worksheet>"), Engine.NewDir());
+                <Range rc=""R5C1:R5C2""><Value>v</Value><Formula>A1</Formula></Range>
+                <C rc=""R6C1"">
+                    =R2C1+1
+                </C></Worksheet>"), Engine.NewDir());
             Cells cells = Sheet().Cells;
             Assert.Equal("Link", cells[0, 0].Value);
             Assert.Null(cells[0, 0].Formula);
             Assert.Equal("http://a.example/", Sheet().Hyperlinks.Single().Address);
             Assert.Equal("=B1", cells[1, 0].Formula);
             Assert.Equal("=$A$2*2", cells[2, 0].Formula);
-            Assert.Null(cells[3, 0].Formula);
+            Assert.Equal("=1", cells[3, 0].Formula);
             Assert.Equal("=A1", cells[4, 0].Formula);
+            Assert.Equal("=$A$2+1", cells[5, 0].Formula);
         }
 
         [Fact]
@@ -112,9 +131,10 @@ namespace Lorrivan.Tests
                   <Header><Left>Report &amp;amp; more</Left></Header><Footer><Right>End</Right></Footer>
                   <Breaks><Horizontal row=""5"" /><Vertical column=""2"" /></Breaks></PrintSettings></Worksheet>
                 <Worksheet name=""T""><PrintSettings><Fit zoom=""50"" /><Margins><Top>1.5</Top></Margins><PaperSize>Tabloid</PaperSize></PrintSettings></Worksheet>
-                <Worksheet name=""U""><PrintSettings><Fit pagesTall=""3"" pagesWide=""1"" /></PrintSettings></Worksheet>"),
+                <Worksheet name=""U""><PrintSettings><Fit pagesTall=""3"" pagesWide=""1"" /><Footer><Left image=""{dir}/missing.png"">&amp;amp;G</Left></Footer></PrintSettings></Worksheet>"),
                 dir, LicenseType.Premium);
             Assert.DoesNotContain("ERROR", log);
+            Assert.Contains("Unable to find image: " + dir + "/missing.png", log);
 
             Characters run = Sheet().Cells[0, 0].GetCharacters().Single();
             Assert.Equal(new object[] { 6, 5, true, Color.Red.ToArgb(), Aspose.Cells.FontUnderlineType.Double },
@@ -230,6 +250,10 @@ namespace Lorrivan.Tests
 
             log = Engine.Run(Definition(sheet, "existing=\"true\" excelExtension=\"xlsx\"").Replace("Book", "Nothing"), dir);
             Assert.Contains("Did not find existing workbook: " + Path.Combine(dir, "Nothing.xlsx"), log);
+
+            File.WriteAllText(Path.Combine(dir, "broken.xls"), "not a workbook");
+            Engine.Run("<Actions><Export><Workbook excelFile=\"{dir}/First\" template=\"{dir}/broken.xls\">" + sheet + "</Workbook><Workbook excelFile=\"{dir}/Second\">" + sheet + "</Workbook></Export></Actions>", dir, LicenseType.Premium);
+            Assert.True(File.Exists(Path.Combine(dir, "Second.xls")));
         }
 
         [Fact]

@@ -59,10 +59,10 @@ namespace Lorrivan.CalreVio.ExcelTypes
             if (o != null && !o.HasElements && o.Value != null)
             {
                 // Plain text beginning with "=" after trimming newlines and spaces is read as a
-                // formula rather than a value.
+                // formula rather than a value, and kept trimmed.
                 if (o.Value.Trim(new char[] { '\n', ' ' }).StartsWith("="))
                 {
-                    return o.Value;
+                    return o.Value.Trim(new char[] { '\n', ' ' });
                 }
             }
 

@@ -350,27 +350,27 @@ namespace Lorrivan.CalreVio.ExcelTypes
                         Common.CurrentWorksheet.PageSetup.FooterMarginInch = ws.PrintSettings.Margins.Footer;
                     }
                 }
-            }
 
-            // Title rows and columns are passed through as written, with no R1C1 conversion,
-            // unlike the print area.
-            if (ws.PrintSettings.TitleRows != null)
-            {
-                Common.CurrentWorksheet.PageSetup.PrintTitleRows = ws.PrintSettings.TitleRows;
-            }
+                // Title rows and columns are passed through as written, with no R1C1 conversion,
+                // unlike the print area.
+                if (ws.PrintSettings.TitleRows != null)
+                {
+                    Common.CurrentWorksheet.PageSetup.PrintTitleRows = ws.PrintSettings.TitleRows;
+                }
 
-            if (ws.PrintSettings.TitleColumns != null)
-            {
-                Common.CurrentWorksheet.PageSetup.PrintTitleColumns = ws.PrintSettings.TitleColumns;
-            }
+                if (ws.PrintSettings.TitleColumns != null)
+                {
+                    Common.CurrentWorksheet.PageSetup.PrintTitleColumns = ws.PrintSettings.TitleColumns;
+                }
 
-            // Section indexes are 0 for left, 1 for center and 2 for right.
-            SetPrintHeaderCells(0, ws.PrintSettings.HeaderLeft);
-            SetPrintHeaderCells(1, ws.PrintSettings.HeaderCenter);
-            SetPrintHeaderCells(2, ws.PrintSettings.HeaderRight);
-            SetPrintFooterCells(0, ws.PrintSettings.FooterLeft);
-            SetPrintFooterCells(1, ws.PrintSettings.FooterCenter);
-            SetPrintFooterCells(2, ws.PrintSettings.FooterRight);
+                // Section indexes are 0 for left, 1 for center and 2 for right.
+                SetPrintHeaderCells(0, ws.PrintSettings.HeaderLeft);
+                SetPrintHeaderCells(1, ws.PrintSettings.HeaderCenter);
+                SetPrintHeaderCells(2, ws.PrintSettings.HeaderRight);
+                SetPrintFooterCells(0, ws.PrintSettings.FooterLeft);
+                SetPrintFooterCells(1, ws.PrintSettings.FooterCenter);
+                SetPrintFooterCells(2, ws.PrintSettings.FooterRight);
+            }
         }
 
         /// <summary>
@@ -415,7 +415,11 @@ namespace Lorrivan.CalreVio.ExcelTypes
                     // still set.
                     if (File.Exists(printCell.ImageRC))
                     {
-                        byte[] mybytes = (System.Drawing.Image.FromFile(printCell.ImageRC).ConvertImageToByteArray());
+                        byte[] mybytes;
+                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(printCell.ImageRC))
+                        {
+                            mybytes = image.ConvertImageToByteArray();
+                        }
                         Common.CurrentWorksheet.PageSetup.SetHeaderPicture(p, mybytes);
                     }
                     else
@@ -434,10 +438,20 @@ namespace Lorrivan.CalreVio.ExcelTypes
 
                 if (printCell.IsImage)
                 {
-                    // Unlike headers, footers do not check that the file exists first, so a
-                    // missing image throws here.
-                    byte[] mybytes = (System.Drawing.Image.FromFile(printCell.ImageRC).ConvertImageToByteArray());
-                    Common.CurrentWorksheet.PageSetup.SetFooterPicture(p, mybytes);
+                    // As for headers, a missing image file is logged and skipped.
+                    if (File.Exists(printCell.ImageRC))
+                    {
+                        byte[] mybytes;
+                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(printCell.ImageRC))
+                        {
+                            mybytes = image.ConvertImageToByteArray();
+                        }
+                        Common.CurrentWorksheet.PageSetup.SetFooterPicture(p, mybytes);
+                    }
+                    else
+                    {
+                        Logging.WriteLogMessage("Unable to find image: " + printCell.ImageRC);
+                    }
                 }
             }
         }

@@ -67,11 +67,11 @@ namespace Lorrivan.CalreVio.ExcelTypes
 
         private static string GetFormula(XElement o)
         {
-            // Plain element text starting with "=" is a formula; otherwise a Formula child element
-            // is used.
-            if (o != null && o.HasElements == false && o.Value.StartsWith("="))
+            // Plain element text starting with "=" after trimming newlines and spaces is a formula;
+            // otherwise a Formula child element is used.
+            if (o != null && o.HasElements == false && o.Value.Trim(new char[] { '\n', ' ' }).StartsWith("="))
             {
-                return o.Value;
+                return o.Value.Trim(new char[] { '\n', ' ' });
             }
 
             return o.Element("Formula").GetStringValue();
@@ -81,7 +81,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
         {
             // Plain text that is not a formula is the value; otherwise a Value child element is
             // used, else an empty string.
-            if (o != null && o.HasElements == false && !o.Value.StartsWith("="))
+            if (o != null && o.HasElements == false && !o.Value.Trim(new char[] { '\n', ' ' }).StartsWith("="))
             {
                 return o.Value;
             }
@@ -107,8 +107,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
                     r.Index = Common.CurrentWorksheet.Cells.Ranges.Count - 1;
                     r.Worksheet = ws;
 
-                    // Merge is nullable, so .Value throws when the merge attribute is absent, and
-                    // the catch then skips every remaining range on the sheet.
+                    // Merge is always set when read, false when the merge attribute is absent.
                     if (r.Merge.Value)
                     {
                         cr.Merge();
@@ -121,9 +120,8 @@ namespace Lorrivan.CalreVio.ExcelTypes
                         Style.WriteStyle(r);
                     }
 
-                    // Value and formula are both written only when a value is present; a range
-                    // with a formula and no value gets neither.
-                    if (r.Value.ToString() != string.Empty && r.Value != null)
+                    // Value and formula are written when either is present.
+                    if ((r.Value != null && r.Value.ToString() != string.Empty) || r.Formula != null)
                     {
                         WriteValue(r, cr);
                     }

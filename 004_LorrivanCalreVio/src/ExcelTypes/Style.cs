@@ -6,6 +6,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
     using System;
     using System.Collections.Generic;
     using System.Drawing;
+    using System.Linq;
     using System.Reflection;
     using System.Xml.Linq;
 
@@ -193,9 +194,12 @@ namespace Lorrivan.CalreVio.ExcelTypes
 
                     SetFont(s, o.Style, o);
 
-                    // With no number format given, the custom format "#" is always applied. A
-                    // given format is trimmed first.
-                    s.Custom = o.Style.NumberFormat == null ? "#" : o.Style.NumberFormat.Trim();
+                    // A given number format is trimmed first; with none, the cell keeps the general
+                    // format, so decimals and zero show as they are.
+                    if (o.Style.NumberFormat != null)
+                    {
+                        s.Custom = o.Style.NumberFormat.Trim();
+                    }
                     // A rotation of 0 means unset, so the angle is only written when it is
                     // non-zero.
                     if (o.Style.Rotation != 0)
@@ -395,28 +399,29 @@ namespace Lorrivan.CalreVio.ExcelTypes
                 && (this.FontColor == p.FontColor)
                 && (this.FontSize == p.FontSize)
                 && (this.NumberFormat == p.NumberFormat)
-                && (this.Borders == p.Borders)
+                && (this.Borders == p.Borders || (this.Borders != null && p.Borders != null && this.Borders.Length == p.Borders.Length
+                    && this.Borders.Zip(p.Borders, (a, b) => a.RC == b.RC && a.LineStyle == b.LineStyle && a.LineColor == b.LineColor && a.OutsideLines == b.OutsideLines).All(x => x)))
                 && (this.HorizontalAlignment == p.HorizontalAlignment)
                 && (this.VerticalAlignment == p.VerticalAlignment);
         }
 
         public override int GetHashCode()
         {
-            // For a null member this mixes in the reference-based hash of this instance, and
-            // Rotation and Worksheets take no part in the hash.
-            return (this.Bold.HasValue ? this.Bold.GetHashCode() : base.GetHashCode())
-                ^ (this.Name != null ? this.Name.GetHashCode() : base.GetHashCode())
-                ^ (this.Italic.HasValue ? this.Italic.GetHashCode() : base.GetHashCode())
-                ^ (this.Underline != null ? this.Underline.GetHashCode() : base.GetHashCode())
-                ^ (this.WrapText.HasValue ? this.WrapText.GetHashCode() : base.GetHashCode())
+            // A null member adds 0, and the borders add only their count, so equal styles hash
+            // alike; Rotation and Worksheets take no part in the hash.
+            return (this.Bold.HasValue ? this.Bold.GetHashCode() : 0)
+                ^ (this.Name != null ? this.Name.GetHashCode() : 0)
+                ^ (this.Italic.HasValue ? this.Italic.GetHashCode() : 0)
+                ^ (this.Underline != null ? this.Underline.GetHashCode() : 0)
+                ^ (this.WrapText.HasValue ? this.WrapText.GetHashCode() : 0)
                 ^ this.CellColor.GetHashCode()
-                ^ (this.Font != null ? this.Font.GetHashCode() : base.GetHashCode())
+                ^ (this.Font != null ? this.Font.GetHashCode() : 0)
                 ^ this.FontColor.GetHashCode()
-                ^ (this.FontSize.HasValue ? this.FontSize.GetHashCode() : base.GetHashCode())
-                ^ (this.NumberFormat != null ? this.NumberFormat.GetHashCode() : base.GetHashCode())
-                ^ (this.Borders != null ? this.Borders.GetHashCode() : base.GetHashCode())
-                ^ (this.HorizontalAlignment.HasValue ? this.HorizontalAlignment.GetHashCode() : base.GetHashCode())
-                ^ (this.VerticalAlignment.HasValue ? this.VerticalAlignment.GetHashCode() : base.GetHashCode());
+                ^ (this.FontSize.HasValue ? this.FontSize.GetHashCode() : 0)
+                ^ (this.NumberFormat != null ? this.NumberFormat.GetHashCode() : 0)
+                ^ (this.Borders != null ? this.Borders.Length : 0)
+                ^ (this.HorizontalAlignment.HasValue ? this.HorizontalAlignment.GetHashCode() : 0)
+                ^ (this.VerticalAlignment.HasValue ? this.VerticalAlignment.GetHashCode() : 0);
         }
 
         public static bool operator ==(Style lhs, Style rhs)

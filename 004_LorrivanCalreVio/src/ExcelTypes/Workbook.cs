@@ -62,21 +62,20 @@ namespace Lorrivan.CalreVio.ExcelTypes
                 foreach (Workbook w in myValues)
                 {
                     // The PDF and HTML paths come from the Excel file's full path with the
-                    // extension changed, so all outputs share one folder and base name. A null
-                    // ExcelFile makes this constructor throw, and the catch below then returns an
-                    // empty list.
-                    FileInfo fi = new FileInfo(w.ExcelFile);
+                    // extension changed, so all outputs share one folder and base name. Without an
+                    // Excel file they stay as given.
+                    FileInfo fi = w.ExcelFile != null ? new FileInfo(w.ExcelFile) : null;
                     if (w.ExcelFile != null)
                     {
                         w.ExcelFile = Path.ChangeExtension(fi.FullName, w.ExcelExtension);
                     }
 
-                    if (w.PdfFile != null)
+                    if (w.PdfFile != null && fi != null)
                     {
                         w.PdfFile = Path.ChangeExtension(fi.FullName, "pdf");
                     }
 
-                    if (w.HtmlFile != null)
+                    if (w.HtmlFile != null && fi != null)
                     {
                         w.HtmlFile = Path.ChangeExtension(fi.FullName, "html");
                     }
