@@ -230,6 +230,11 @@ namespace ScpXmlCreator
                         // is blanked below for the same reason.
                         ws.Cells[row, col++].SetValue(Enum.GetName(typeof(TextAlignmentType), s.HorizontalAlignment) == "General" ? string.Empty : Enum.GetName(typeof(TextAlignmentType), s.HorizontalAlignment));
                     }
+                    else
+                    {
+                        // The column is still passed, so the vertical alignment stays under its header.
+                        col++;
+                    }
                     
                     if (s.VerticalAlignment != null)
                         ws.Cells[row, col++].SetValue(Enum.GetName(typeof(TextAlignmentType), s.VerticalAlignment) == "Bottom" ? string.Empty : Enum.GetName(typeof(TextAlignmentType), s.VerticalAlignment));

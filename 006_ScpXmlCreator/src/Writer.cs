@@ -43,11 +43,12 @@ namespace ScpXmlCreator {
                     Common.OutputScpFile = Path.Combine(ScpXmlCreator.Properties.Settings.Default.ScpDirectory, Common.FileNameBase +
                         ".xml");
                     // Write out the XDoc.
-                    StreamWriter sw = new StreamWriter(Common.OutputScpFile);
                     // The full document is always written first; split files are written in
-                    // addition to it.
-                    this.xd.Save(sw);
-                    sw.Close();
+                    // addition to it. The writer is closed even when saving fails.
+                    using (StreamWriter sw = new StreamWriter(Common.OutputScpFile))
+                    {
+                        this.xd.Save(sw);
+                    }
 
                     if (ScpXmlCreator.Properties.Settings.Default.SplitXmlIntoHeaderFooterBody) {
                         this.SplitXDocument();

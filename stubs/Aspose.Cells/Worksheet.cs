@@ -122,11 +122,6 @@ namespace Aspose.Cells
         public double HeaderMarginInch { get; set; }
         public double FooterMarginInch { get; set; }
 
-        public double TopMargin { get { return TopMarginInch * 2.54; } }
-        public double BottomMargin { get { return BottomMarginInch * 2.54; } }
-        public double RightMargin { get { return RightMarginInch * 2.54; } }
-        public double HeaderMargin { get { return HeaderMarginInch * 2.54; } }
-
         /// <summary>Section 0 is left, 1 centre, 2 right.</summary>
         public void SetHeader(int section, string text)
         {

@@ -31,7 +31,7 @@ namespace ScpXmlCreator.ExcelTypes {
                         yValues += values.Trim(new[] { ';', '=' }) + ";";
                     }                  
                 }
-                yValues.TrimEnd(new[] { ';' });
+                yValues = yValues.TrimEnd(new[] { ';' });
 
                 //X axis
                 xValue = xValue + curChart.NSeries.CategoryData.Trim(new [] { ';', '=' }) + ";";

@@ -34,11 +34,14 @@ namespace ScpXmlCreator.ExcelTypes
                     new XAttribute( "zoom", ws.PageSetup.Zoom ) ) );
             }
 
+            // All six margins are written in inches, the unit the definition's Margins hold.
             xePrintSettings.Add( new XElement( "Margins",
-                new XElement( "Right", ws.PageSetup.RightMargin ),
-                    new XElement( "Top", ws.PageSetup.TopMargin ),
-                    new XElement( "Bottom", ws.PageSetup.BottomMargin ),
-                    new XElement( "Header", ws.PageSetup.HeaderMargin ) ) );
+                new XElement( "Right", ws.PageSetup.RightMarginInch ),
+                    new XElement( "Top", ws.PageSetup.TopMarginInch ),
+                    new XElement( "Bottom", ws.PageSetup.BottomMarginInch ),
+                    new XElement( "Left", ws.PageSetup.LeftMarginInch ),
+                    new XElement( "Header", ws.PageSetup.HeaderMarginInch ),
+                    new XElement( "Footer", ws.PageSetup.FooterMarginInch ) ) );
 
             // The orientation enum is written by its name.
             xePrintSettings.Add( new XElement( "Orientation", ws.PageSetup.Orientation ) );

@@ -254,9 +254,11 @@ namespace ScpXmlCreator.ExcelTypes
             //Check each of our defaults...
             if (s.Bold.GetValueOrDefault() || s.Bold == null) { return false; }
             if (s.Italic.GetValueOrDefault() || s.Italic == null) { return false; }
-            if (s.Borders != null) { return false; }
+            // DetermineBorders always gives four slots; a side with a line fills its slot.
+            if (s.Borders != null && s.Borders.Any(b => b != null)) { return false; }
             if (s.WrapText.GetValueOrDefault() || s.WrapText == null) { return false; }
-            if (s.Underline != string.Empty) { return false; }
+            // The underline is read as its enum name, so no underline is "None".
+            if (s.Underline != "None") { return false; }
             if (s.CellColor != Color.FromArgb(255, 255, 255)) { return false; }
             if (s.Font != "Arial" && s.Font != "Calibri") { return false; }
             if (s.FontSize != 10 && s.FontSize != 11) { return false; }

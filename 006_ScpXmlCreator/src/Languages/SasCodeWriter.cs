@@ -168,11 +168,15 @@ namespace ScpXmlCreator.Languages
             sb.AppendLine(" |" + string.Format("{0,-50}|", "DateTime: " + DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss")));
             sb.AppendLine(" *" + new string('*', 50) + "*/");
             sb.AppendLine();
-            
+
+            // The put statements write the modified XML that SCP.exe is then started on; the one
+            // data step replaces it, so a second run does not append to it.
+            sb.Append("filename outSCP \"").Append(xmlModified).AppendLine("\";");
+            sb.AppendLine();
             sb.AppendLine("options noxwait noxsync;");
             sb.AppendLine();
             sb.AppendLine("data _null_;");
-            sb.AppendLine("   file outSCP lrecl=32768 mod;");
+            sb.AppendLine("   file outSCP lrecl=32768;");
             WritePutSection(sb, sr);
             sb.AppendLine("run;");
             sb.AppendLine();
