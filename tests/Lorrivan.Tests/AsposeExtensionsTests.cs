@@ -118,6 +118,14 @@ namespace Lorrivan.Tests
             DataTable plain = ws.CreateDataTable(new DataTable(), 1, 0, 2, false);
             Assert.Equal("VAR1", plain.Columns[1].ColumnName);
             Assert.Equal("b", plain.Rows[1][0]);
+
+            ws.Cells[5, 1].PutValue("K");
+            ws.Cells[5, 2].PutValue("K");
+            ws.Cells[5, 3].PutValue("V");
+            ws.Cells[6, 3].PutValue("v");
+            DataTable block = ws.CreateDataTable(new DataTable(), 5, 1, 2, true);
+            Assert.Equal(3, block.Columns.Count);
+            Assert.Equal("v", block.Rows[0]["V"]);
         }
 
         [Fact]
