@@ -264,17 +264,19 @@ namespace SCPTester
         }
 
         /// <summary>
-        /// Opens a new log window and feeds it every line of the run log. The reader is never
-        /// disposed, and a missing log file throws here.
+        /// Opens a new log window and feeds it every line of the run log. The reader is closed
+        /// once read, and a missing log file throws here.
         /// </summary>
         void m_ScpExited(object sender, EventArgs e)
         {
             Log log = new Log();
 
-            StreamReader sr = new StreamReader(logFile);
-            while (!sr.EndOfStream)
+            using (StreamReader sr = new StreamReader(logFile))
             {
-                log.LogMessage(sr.ReadLine());
+                while (!sr.EndOfStream)
+                {
+                    log.LogMessage(sr.ReadLine());
+                }
             }
 
             log.Show();
@@ -311,12 +313,12 @@ namespace SCPTester
         }
 
         /// <summary>
-        /// Returns null after telling the user when the file is missing; callers must check for
-        /// null. Unlike the OK path, this path is not trimmed.
+        /// Returns null after telling the user when the file is missing or is not XML; callers
+        /// must check for null. Unlike the OK path, this path is not trimmed.
         /// </summary>
         private XDocument GetScpFile()
         {
-            FileInfo file = new FileInfo(tbSCPFile.Text);
+            FileInfo file = FileOperations.GetValidFile(tbSCPFile.Text);
 
             if (!file.Exists)
             {
@@ -331,7 +333,15 @@ namespace SCPTester
             settings.XmlResolver = null;
             using (XmlReader reader = XmlReader.Create(file.FullName, settings))
             {
-                return XDocument.Load(reader);
+                try
+                {
+                    return XDocument.Load(reader);
+                }
+                catch (XmlException)
+                {
+                    MessageBox.Show("Invalid XML file.");
+                    return null;
+                }
             }
         }
 
