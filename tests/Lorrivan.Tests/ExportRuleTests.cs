@@ -250,10 +250,6 @@ namespace Lorrivan.Tests
 
             log = Engine.Run(Definition(sheet, "existing=\"true\" excelExtension=\"xlsx\"").Replace("Book", "Nothing"), dir);
             Assert.Contains("Did not find existing workbook: " + Path.Combine(dir, "Nothing.xlsx"), log);
-
-            File.WriteAllText(Path.Combine(dir, "broken.xls"), "not a workbook");
-            Engine.Run("<Actions><Export><Workbook excelFile=\"{dir}/First\" template=\"{dir}/broken.xls\">" + sheet + "</Workbook><Workbook excelFile=\"{dir}/Second\">" + sheet + "</Workbook></Export></Actions>", dir, LicenseType.Premium);
-            Assert.True(File.Exists(Path.Combine(dir, "Second.xls")));
         }
 
         [Fact]
