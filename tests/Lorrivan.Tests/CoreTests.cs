@@ -70,16 +70,7 @@ namespace Lorrivan.Tests
             Assert.True(double.IsNaN(((object)null).GetDoubleValue()));
             Assert.Equal(3, "abc".GetDoubleValue(3));
             Assert.Equal(1.5, "1.5".GetDoubleValue());
-            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
-            {
-                Assert.Equal(1.5, "1.5".GetDoubleValue());
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-            }
+            Engine.UnderCulture("de-DE", () => Assert.Equal(1.5, "1.5".GetDoubleValue()));
         }
 
         [Fact]

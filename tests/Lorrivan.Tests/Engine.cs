@@ -34,6 +34,21 @@ namespace Lorrivan.Tests
             return File.ReadAllText(logFile);
         }
 
+        /// <summary>Runs the check under the named culture, then puts the thread's culture back.</summary>
+        internal static void UnderCulture(string name, Action check)
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(name);
+            try
+            {
+                check();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         internal static Aspose.Cells.Workbook Open(string file)
         {
             var wb = new Aspose.Cells.Workbook();

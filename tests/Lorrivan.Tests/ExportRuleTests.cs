@@ -54,16 +54,7 @@ namespace Lorrivan.Tests
         public void NumbersBecomeNumbersExceptInRanges()
         {
             Assert.Equal(12.5, Common.DetermineValue("12.5"));
-            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
-            {
-                Assert.Equal(12.5, Common.DetermineValue("12.5"));
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-            }
+            Engine.UnderCulture("de-DE", () => Assert.Equal(12.5, Common.DetermineValue("12.5")));
             Assert.Equal("12a", Common.DetermineValue("12a"));
             Engine.Run(Definition(@"<Worksheet name=""S""><C rc=""R1C1"">007</C><C rc=""R1C2"">abc</C>
                 <RowFill rc=""R2C1"" dlm="","">1,x,&amp;lt;b&amp;gt;</RowFill><Range rc=""R3C1:R3C1""><Value>5</Value></Range>
