@@ -73,9 +73,8 @@ namespace Lorrivan.Core
         /// <param name="hex">The string to parse and write to the stream.</param>
         public static void WriteHex(this BinaryWriter bw, int start, string hex)
         {
-            byte[] parsedArray = null;
             // A null string writes nothing after the seek; one that fails to parse raises an error.
-            parsedArray = ParseHex(hex);
+            byte[] parsedArray = ParseHex(hex);
             if (parsedArray == null && hex != null)
             {
                 throw new FormatException("Not an even count of hex digits: " + hex);
@@ -268,9 +267,8 @@ namespace Lorrivan.Core
         {
             try
             {
-                long x = Convert.ToInt64(start);
                 byte[] p = new byte[count];
-                fs.Seek(x, SeekOrigin.Begin);
+                fs.Seek(start, SeekOrigin.Begin);
                 // The bytes actually read are not checked; past end of file the tail of p stays
                 // zero.
                 fs.Read(p, 0, count);

@@ -14,8 +14,7 @@ namespace Lorrivan.Core
         /// <returns></returns>
         public static string GetStringValue(this double d)
         {
-            string result = d.ToString();
-            return result;
+            return d.ToString();
         }
 
         /// <summary>

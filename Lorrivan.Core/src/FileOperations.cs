@@ -40,9 +40,7 @@ namespace Lorrivan.Core
         /// <returns></returns>
         public static List<FileInfo> GetFilesInDirectory(this DirectoryInfo di)
         {
-            List<FileInfo> files = di.GetFilesInDirectory("*.*");
-
-            return files;
+            return di.GetFilesInDirectory("*.*");
         }
 
         /// <summary>
@@ -66,8 +64,7 @@ namespace Lorrivan.Core
                 // An unreadable subdirectory throws here and aborts the whole listing.
                 foreach (string currentFile in Directory.GetFiles(directory, pattern))
                 {
-                    FileInfo lFileInfo = new System.IO.FileInfo(currentFile);
-                    files.Add(lFileInfo);
+                    files.Add(new FileInfo(currentFile));
                 }
 
                 foreach (string currentDirectory in Directory.GetDirectories(directory))
@@ -140,7 +137,7 @@ namespace Lorrivan.Core
             if (string.IsNullOrEmpty(fileName))
             {
                 //someone passed us an empty string
-                return file = new FileInfo(Path.GetPathRoot(Path.GetTempPath()));
+                return new FileInfo(Path.GetPathRoot(Path.GetTempPath()));
             }
 
             try

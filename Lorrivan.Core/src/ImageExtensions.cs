@@ -1,12 +1,6 @@
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 namespace Lorrivan.Core
 {
     using System.Drawing;
-    using System.Drawing.Drawing2D;
-    using System.Drawing.Imaging;
     using System.IO;
 
     public static class ImageExtensions
@@ -18,7 +12,6 @@ namespace Lorrivan.Core
                 imageToConvert.Save(ms, imageToConvert.RawFormat);
                 // The stream is read after Close because ToArray still works on a closed
                 // MemoryStream.
-                ms.ToArray();
                 ms.Close();
                 return ms.ToArray();
             }

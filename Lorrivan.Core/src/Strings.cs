@@ -88,7 +88,7 @@ namespace Lorrivan.Core
 
         public static StringCollection Distinct(this StringCollection sc)
         {
-            string[] newArray = (sc.Cast<string>().Select(p => p)).Distinct().ToArray();
+            string[] newArray = sc.Cast<string>().Distinct().ToArray();
             StringCollection newsc = new StringCollection();
             newsc.AddRange(newArray);
             return newsc;
@@ -103,7 +103,7 @@ namespace Lorrivan.Core
 
         public static StringCollection Reverse(this StringCollection sc)
         {
-            string[] newArray = (sc.Cast<string>().Select(p => p)).Reverse().ToArray();
+            string[] newArray = sc.Cast<string>().Reverse().ToArray();
             StringCollection newsc = new StringCollection();
             newsc.AddRange(newArray);
             return newsc;

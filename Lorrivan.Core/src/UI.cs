@@ -24,10 +24,6 @@ namespace Lorrivan.Core
 
         public static void FormatText(this Inline il, Color foreground, Color background, bool bold)
         {
-            // The converter is created but never used; the brushes are built straight from the
-            // colors.
-            BrushConverter bc = new BrushConverter();
-
             var fg = new SolidColorBrush(foreground);
             var bg = new SolidColorBrush(background);
 
