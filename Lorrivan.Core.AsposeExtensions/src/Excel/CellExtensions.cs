@@ -1,7 +1,6 @@
 using System;
 using Aspose.Cells;
 using System.Drawing;
-using W = Lorrivan.Core.Basic;
 
 namespace Lorrivan.Core.AsposeExtensions.Excel
 {
@@ -78,11 +77,11 @@ namespace Lorrivan.Core.AsposeExtensions.Excel
         }
 
         /// <summary>
-        /// Converts the WPF colour through W.GetColor before it is applied.
+        /// Converts the WPF colour through Basic.GetColor before it is applied.
         /// </summary>
         public static Cell SetColorStyle(this Cell c, System.Windows.Media.Color backgroundColor)
         {
-            return c.SetColorStyle(Color.Black, W.GetColor(backgroundColor));
+            return c.SetColorStyle(Color.Black, Basic.GetColor(backgroundColor));
         }
 
         /// <summary>

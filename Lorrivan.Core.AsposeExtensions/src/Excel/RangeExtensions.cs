@@ -60,10 +60,10 @@ namespace Lorrivan.Core.AsposeExtensions.Excel
             r.UnMerge();
             r.Merge();
             int index = r.Worksheet.Workbook.Styles.Add();
-            Style oCenterIntegerStyle = r.Worksheet.Workbook.Styles[index];
-            oCenterIntegerStyle.HorizontalAlignment = h;
+            Style centerStyle = r.Worksheet.Workbook.Styles[index];
+            centerStyle.HorizontalAlignment = h;
             StyleFlag flag = new StyleFlag { All = true };
-            r.ApplyStyle(oCenterIntegerStyle, flag);
+            r.ApplyStyle(centerStyle, flag);
 
             return r;
         }
