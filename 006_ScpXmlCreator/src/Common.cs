@@ -213,7 +213,7 @@ namespace ScpXmlCreator
                             {
                                 // Border side names are joined, each followed by ';', e.g.
                                 // "LeftBorder;TopBorder;".
-                                borders.Append(Enum.GetName(typeof(BorderType), b.RC) + ";");
+                                borders.Append(Enum.GetName(typeof(BorderType), b.Side) + ";");
                             }
                         }
                     }

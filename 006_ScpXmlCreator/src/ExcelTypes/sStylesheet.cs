@@ -126,7 +126,7 @@ namespace ScpXmlCreator.ExcelTypes
             if (c.GetStyle().Borders[bt].LineStyle != CellBorderType.None)
             {
                 s.Borders[i] = new Border();
-                s.Borders[i].RC = bt;
+                s.Borders[i].Side = bt;
                 s.Borders[i].LineStyle = c.GetStyle().Borders[bt].LineStyle;
                 s.Borders[i].LineColor = c.GetStyle().Borders[bt].Color;
             }
@@ -216,7 +216,7 @@ namespace ScpXmlCreator.ExcelTypes
             {
                 if (x != null)
                 {
-                    switch (x.RC)
+                    switch (x.Side)
                     {
                         case BorderType.TopBorder:
                             style.Add(new XElement("Top",
@@ -327,7 +327,7 @@ namespace ScpXmlCreator.ExcelTypes
                                 else
                                 {
                                     if (b1.LineColor != b2.LineColor) { found = false; }
-                                    if (b1.RC != b2.RC) { found = false; }
+                                    if (b1.Side != b2.Side) { found = false; }
                                     if (b1.LineStyle != b2.LineStyle) { found = false; } 
                                 }
                             }

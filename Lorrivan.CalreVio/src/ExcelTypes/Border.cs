@@ -6,19 +6,19 @@ using Aspose.Cells;
 namespace Lorrivan.CalreVio.ExcelTypes
 {
     /// <summary>
-    /// Border type pertains to the "RC" enum entries (e.g.  BorderType.LeftBorder, BorderType.RightBorder)
+    /// Border type pertains to the "Side" enum entries (e.g.  BorderType.LeftBorder, BorderType.RightBorder)
     /// and the cell border type "LineStyle" (e.g. CellBorderType.Thick, CellBorderType.Hair).
     /// The OutsideLines flag is used to create outside borders only.
     /// </summary>
     public class Border
     {
         /// <summary>
-        /// Gets or sets the border side that the will be applied. "RC" would pertain to 
+        /// Gets or sets the border side that the will be applied. "Side" would pertain to 
         /// left, right, top, bottom, etc. Possible values are: BottomBorder, 
         /// LeftBorder, RightBorder, and TopBorder.
         /// </summary>
-        /// <value>The RC (left, right, top, etc.) of the border where the border will be applied.</value>
-        public BorderType RC { get; set; }
+        /// <value>The side (left, right, top, etc.) of the border where the border will be applied.</value>
+        public BorderType Side { get; set; }
 
         /// <summary>
         /// Line Style of the border placed on the cell (thick, thin, etc.)
@@ -51,7 +51,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
                 // treats as "inherit from parent".
                 var result = x.Elements("Borders").Elements().Select(o => new Border
                 {
-                    RC = DetermineRC(o),
+                    Side = DetermineSide(o),
                     LineColor = Lorrivan.Core.Basic.GetColorFromHtml(o.Attribute("color"), Color.Black),
                     LineStyle = DetermineStyle(o),
                     OutsideLines = Lorrivan.Core.Basic.GetBoolValue(x.Element("Borders").Attribute("outside"))
@@ -85,7 +85,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
             return s;
         }
 
-        private static BorderType DetermineRC(System.Xml.Linq.XElement o)
+        private static BorderType DetermineSide(System.Xml.Linq.XElement o)
         {
             try
             {

@@ -103,32 +103,29 @@ namespace Lorrivan.CalreVio.ExcelTypes
 
                 if (scStyle.Underline != null)
                 {
-                    if (scStyle.Underline != null)
+                    switch (scStyle.Underline)
                     {
-                        switch (scStyle.Underline)
-                        {
-                            case "Single":
-                                s.Font.Underline = FontUnderlineType.Single;
+                        case "Single":
+                            s.Font.Underline = FontUnderlineType.Single;
 
-                                break;
-                            case "Double":
-                                s.Font.Underline = FontUnderlineType.Double;
+                            break;
+                        case "Double":
+                            s.Font.Underline = FontUnderlineType.Double;
 
-                                break;
-                            case "DoubleAccounting":
-                                s.Font.Underline = FontUnderlineType.DoubleAccounting;
+                            break;
+                        case "DoubleAccounting":
+                            s.Font.Underline = FontUnderlineType.DoubleAccounting;
 
-                                break;
-                            case "Accounting":
-                                s.Font.Underline = FontUnderlineType.Accounting;
+                            break;
+                        case "Accounting":
+                            s.Font.Underline = FontUnderlineType.Accounting;
 
-                                break;
-                            // Any unrecognised underline name clears the underline.
-                            default:
-                                s.Font.Underline = FontUnderlineType.None;
+                            break;
+                        // Any unrecognised underline name clears the underline.
+                        default:
+                            s.Font.Underline = FontUnderlineType.None;
 
-                                break;
-                        }
+                            break;
                     }
                 }
 
@@ -282,7 +279,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
             {
                 foreach (Border b in scStyle.Borders)
                 {
-                    BorderSide bs = ConvertBorderRC(b.RC);
+                    BorderSide bs = ConvertBorderSide(b.Side);
 
                     if (b.LineStyle != CellBorderType.None)
                     {
@@ -301,7 +298,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
         /// <summary>
         /// Only the four edge types have a side. Diagonals and any other type map to None.
         /// </summary>
-        internal static BorderSide ConvertBorderRC(BorderType borderType)
+        internal static BorderSide ConvertBorderSide(BorderType borderType)
         {
             switch(borderType)
             {
@@ -334,7 +331,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
             {
                 foreach (Border b in r.Style.Borders)
                 {
-                    BorderSide bs = ConvertBorderRC(b.RC);
+                    BorderSide bs = ConvertBorderSide(b.Side);
 
                     // Outside lines, or a merged range, get one border around the outer edge of
                     // the whole range. Otherwise every cell in the range gets its own border on
@@ -400,7 +397,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
                 && (this.FontSize == p.FontSize)
                 && (this.NumberFormat == p.NumberFormat)
                 && (this.Borders == p.Borders || (this.Borders != null && p.Borders != null && this.Borders.Length == p.Borders.Length
-                    && this.Borders.Zip(p.Borders, (a, b) => a.RC == b.RC && a.LineStyle == b.LineStyle && a.LineColor == b.LineColor && a.OutsideLines == b.OutsideLines).All(x => x)))
+                    && this.Borders.Zip(p.Borders, (a, b) => a.Side == b.Side && a.LineStyle == b.LineStyle && a.LineColor == b.LineColor && a.OutsideLines == b.OutsideLines).All(x => x)))
                 && (this.HorizontalAlignment == p.HorizontalAlignment)
                 && (this.VerticalAlignment == p.VerticalAlignment);
         }
