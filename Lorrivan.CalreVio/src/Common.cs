@@ -120,9 +120,9 @@ namespace Lorrivan.CalreVio
             Style own = o.Style ?? new Style();
             o.Style = new Style();
 
-            var i = typeof(Style).GetProperties();
+            var properties = typeof(Style).GetProperties();
 
-            foreach (PropertyInfo p in i)
+            foreach (PropertyInfo p in properties)
             {
                 //first one takes precedence.
                 var startValue = p.GetValue(own, null);

@@ -1,9 +1,7 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using Aspose.Cells;
-using System.Reflection.Emit;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
@@ -42,7 +40,7 @@ namespace Lorrivan.CalreVio
 
                     Common.Initialize(license, parms);
 
-                    var result = new ExcelExport(license, parms);
+                    new ExcelExport(license, parms);
 
                 }
                 catch (Exception ex)

@@ -109,10 +109,10 @@ namespace Lorrivan.CalreVio
             try
             {
                 // Save Excel File
-                Aspose.Cells.Workbook pdfWorkbook = new Aspose.Cells.Workbook();
+                Aspose.Cells.Workbook exportWorkbook = new Aspose.Cells.Workbook();
                 // The export workbook starts without sheets so only copied, non-excluded sheets
                 // appear in the PDF.
-                pdfWorkbook.Worksheets.RemoveAt("Sheet1");
+                exportWorkbook.Worksheets.RemoveAt("Sheet1");
 
                 String f = "";
 
@@ -165,17 +165,17 @@ namespace Lorrivan.CalreVio
                     {
                         if (!ws.ExcludePdf)
                         {
-                            Aspose.Cells.Worksheet pdfWorksheet = pdfWorkbook.Worksheets.Add(ws.Name);
+                            Aspose.Cells.Worksheet exportWorksheet = exportWorkbook.Worksheets.Add(ws.Name);
 
                             if (Common.CurrentWorkbook.Worksheets != null)
                             {
-                                pdfWorksheet.Copy(Common.CurrentWorkbook.Worksheets[ws.Name]);
+                                exportWorksheet.Copy(Common.CurrentWorkbook.Worksheets[ws.Name]);
                             }
                         }
                     }
 
                     // Formulas are recalculated so the exported output shows computed values.
-                    pdfWorkbook.CalculateFormula(true);
+                    exportWorkbook.CalculateFormula(true);
 
                     Logging.WriteLogMessage("Writing PDF to : " + wb.PdfFile);
                     if (!Common.BackgroundProcessing && !Common.NoLog)
@@ -183,8 +183,7 @@ namespace Lorrivan.CalreVio
 
                     try
                     {
-                        pdfWorkbook.Save(wb.PdfFile, FileFormatType.Pdf);
-                        f = fi.FullName;
+                        exportWorkbook.Save(wb.PdfFile, FileFormatType.Pdf);
                     }
                     catch (Exception ex)
                     {
@@ -213,23 +212,23 @@ namespace Lorrivan.CalreVio
 
                     // A new export workbook is built for HTML because the PDF one may contain
                     // sheets excluded from HTML.
-                    pdfWorkbook = new Aspose.Cells.Workbook();
-                    pdfWorkbook.Worksheets.RemoveAt("Sheet1");
+                    exportWorkbook = new Aspose.Cells.Workbook();
+                    exportWorkbook.Worksheets.RemoveAt("Sheet1");
 
                     foreach (Worksheet ws in Common.CurrentInternalWorkbook.Worksheets)
                     {
                         if (!ws.ExcludeHtml)
                         {
-                            Aspose.Cells.Worksheet pdfWorksheet = pdfWorkbook.Worksheets.Add(ws.Name);
+                            Aspose.Cells.Worksheet exportWorksheet = exportWorkbook.Worksheets.Add(ws.Name);
 
                             if (Common.CurrentWorkbook.Worksheets != null)
                             {
-                                pdfWorksheet.Copy(Common.CurrentWorkbook.Worksheets[ws.Name]);
+                                exportWorksheet.Copy(Common.CurrentWorkbook.Worksheets[ws.Name]);
                             }
                         }
                     }
 
-                    pdfWorkbook.CalculateFormula(true);
+                    exportWorkbook.CalculateFormula(true);
 
                     Logging.WriteLogMessage("Writing HTML to : " + wb.HtmlFile);
                     if (!Common.BackgroundProcessing && !Common.NoLog)
@@ -237,8 +236,7 @@ namespace Lorrivan.CalreVio
 
                     try
                     {
-                        pdfWorkbook.Save(wb.HtmlFile, FileFormatType.Html);
-                        f = fi.FullName;
+                        exportWorkbook.Save(wb.HtmlFile, FileFormatType.Html);
                     }
                     catch (Exception ex)
                     {
@@ -255,7 +253,6 @@ namespace Lorrivan.CalreVio
                         Logging.WriteLogMessage("ERROR: There was an error writing the HTML file.");
                         Logging.WriteLogMessage(ex.ToString());
                     }
-                    pdfWorkbook = null;
                 }
             }
             

@@ -52,7 +52,7 @@ namespace Lorrivan.CalreVio
         {
             // The start time is captured even when logging is off, so the completion duration
             // stays meaningful.
-            DateTime offsetAlpha = DateTime.Now;
+            DateTime start = DateTime.Now;
 
             if (!Common.NoLog)
             {
@@ -60,7 +60,7 @@ namespace Lorrivan.CalreVio
                 Logging.WriteLogMessage("Get XML data...");
             }
 
-            return offsetAlpha;
+            return start;
         }
     }
 }

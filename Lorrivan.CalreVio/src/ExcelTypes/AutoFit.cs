@@ -1,6 +1,3 @@
-using Lorrivan.Core;
-using Lorrivan.Core.AsposeExtensions.Excel;
-
 namespace Lorrivan.CalreVio.ExcelTypes
 {
     /// <summary>

@@ -168,8 +168,8 @@ namespace Lorrivan.CalreVio.ExcelTypes
                 if (sc.Formula != null)
                 {
                     // A missing leading "=" is added, so "SUM(A1:A3)" becomes "=SUM(A1:A3)".
-                    string formuleToWrite = sc.Formula.StartsWith("=") ? sc.Formula : "=" + sc.Formula;
-                    ec.SetFormula(formuleToWrite, true);
+                    string formulaToWrite = sc.Formula.StartsWith("=") ? sc.Formula : "=" + sc.Formula;
+                    ec.SetFormula(formulaToWrite, true);
                 }
             }
             catch (Exception ex)

@@ -68,15 +68,15 @@ namespace Lorrivan.CalreVio.ExcelTypes
                 if (ws.ColFills != null)
                 {
                     Aspose.Cells.Cell ec;
-                    foreach (var rf in ws.ColFills)
+                    foreach (var cf in ws.ColFills)
                     {
-                        ec = Common.CurrentWorksheet.Cells[rf.RC.Row, rf.RC.Column];
+                        ec = Common.CurrentWorksheet.Cells[cf.RC.Row, cf.RC.Column];
 
                         // Sheet and workbook styles are merged into the fill's own style before
                         // any cell is written.
-                        rf.Style = Common.SetStyles(ws, rf);
+                        cf.Style = Common.SetStyles(ws, cf);
 
-                        WriteValues(rf, ec);
+                        WriteValues(cf, ec);
                     }
                 }
             }
@@ -86,15 +86,15 @@ namespace Lorrivan.CalreVio.ExcelTypes
             }
         }
 
-        private static void WriteValues(ColFill rf, Aspose.Cells.Cell ec)
+        private static void WriteValues(ColFill cf, Aspose.Cells.Cell ec)
         {
             try
             {
                 // Row index advances by one per value. Example: rc row 4 with values "a;b;c" fills
                 // rows 4, 5 and 6 of the same column.
-                int rowCounter = rf.RC.Row;
+                int rowCounter = cf.RC.Row;
 
-                foreach (var value in rf.Values)
+                foreach (var value in cf.Values)
                 {
                     // Values are HTML-decoded, then numeric text is stored as a double and
                     // everything else stays a string.
@@ -104,7 +104,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
 
                     c.SetValue(o);
 
-                    if (rf.Style != null)
+                    if (cf.Style != null)
                     {
                         // Builds a single-cell writable so the shared style writer can style one
                         // cell at a time.
@@ -112,9 +112,9 @@ namespace Lorrivan.CalreVio.ExcelTypes
 
                         cell.RC = new CellLocation();
 
-                        cell.Style = rf.Style;
+                        cell.Style = cf.Style;
                         cell.RC.Row = rowCounter;
-                        cell.RC.Column = rf.RC.Column;
+                        cell.RC.Column = cf.RC.Column;
 
                         Style.WriteStyle(cell);
                     }

@@ -1,8 +1,3 @@
-using Lorrivan.Core;
-using Lorrivan.Core.AsposeExtensions;
-
-using Aspose.Cells;
-
 namespace Lorrivan.CalreVio.ExcelTypes
 {
     /// <summary>

@@ -1,12 +1,12 @@
 namespace Lorrivan.CalreVio.ExcelTypes
 {
     /// <summary>
-    /// ImageRC holds a picture file path and is used only when IsImage is true.
+    /// ImageFile holds a picture file path and is used only when IsImage is true.
     /// </summary>
     class PrintCell
     {
         public string CellText { get; set; }
-        public string ImageRC { get; set; }
+        public string ImageFile { get; set; }
         public bool IsImage { get; set; }
     }
 }

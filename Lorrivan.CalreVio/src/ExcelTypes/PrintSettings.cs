@@ -197,7 +197,7 @@ namespace Lorrivan.CalreVio.ExcelTypes
                 if (e.Attribute("image") != null)
                 {
                     myPrintCell.IsImage = true;
-                    myPrintCell.ImageRC = e.Attribute("image").Value;
+                    myPrintCell.ImageFile = e.Attribute("image").Value;
                 }
 
                 return myPrintCell;
@@ -389,68 +389,68 @@ namespace Lorrivan.CalreVio.ExcelTypes
 
             foreach (var prop in myProps)
             {
-                var mySrcProp = mySheetPrintSettings.GetType().GetProperty(prop.Name);
+                var myTrgProp = mySheetPrintSettings.GetType().GetProperty(prop.Name);
                 var mySrcValue = prop.GetValue(myCombinedPrintSettings, null);
                 if (mySrcValue != null)
                 {
-                    var myTrgValue = mySrcProp.GetValue(mySheetPrintSettings, null);
+                    var myTrgValue = myTrgProp.GetValue(mySheetPrintSettings, null);
                     if (myTrgValue == null)
                     {
-                        mySrcProp.SetValue(mySheetPrintSettings, mySrcValue, null);
+                        myTrgProp.SetValue(mySheetPrintSettings, mySrcValue, null);
                     }
                 }
             }
         }
 
-        private static void SetPrintHeaderCells(int p, PrintCell printCell)
+        private static void SetPrintHeaderCells(int section, PrintCell printCell)
         {
             if (printCell != null)
             {
                 // The text is HTML-decoded so the XML can carry entity-escaped header codes.
-                Common.CurrentWorksheet.PageSetup.SetHeader(p, HttpUtility.HtmlDecode(printCell.CellText));
+                Common.CurrentWorksheet.PageSetup.SetHeader(section, HttpUtility.HtmlDecode(printCell.CellText));
 
                 if (printCell.IsImage)
                 {
                     // A missing image file is logged and skipped here, while the header text is
                     // still set.
-                    if (File.Exists(printCell.ImageRC))
+                    if (File.Exists(printCell.ImageFile))
                     {
                         byte[] mybytes;
-                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(printCell.ImageRC))
+                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(printCell.ImageFile))
                         {
                             mybytes = image.ConvertImageToByteArray();
                         }
-                        Common.CurrentWorksheet.PageSetup.SetHeaderPicture(p, mybytes);
+                        Common.CurrentWorksheet.PageSetup.SetHeaderPicture(section, mybytes);
                     }
                     else
                     {
-                        Logging.WriteLogMessage("Unable to find image: " + printCell.ImageRC);
+                        Logging.WriteLogMessage("Unable to find image: " + printCell.ImageFile);
                     }
                 }
             }
         }
 
-        private static void SetPrintFooterCells(int p, PrintCell printCell)
+        private static void SetPrintFooterCells(int section, PrintCell printCell)
         {
             if (printCell != null)
             {
-                Common.CurrentWorksheet.PageSetup.SetFooter(p, HttpUtility.HtmlDecode(printCell.CellText));
+                Common.CurrentWorksheet.PageSetup.SetFooter(section, HttpUtility.HtmlDecode(printCell.CellText));
 
                 if (printCell.IsImage)
                 {
                     // As for headers, a missing image file is logged and skipped.
-                    if (File.Exists(printCell.ImageRC))
+                    if (File.Exists(printCell.ImageFile))
                     {
                         byte[] mybytes;
-                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(printCell.ImageRC))
+                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(printCell.ImageFile))
                         {
                             mybytes = image.ConvertImageToByteArray();
                         }
-                        Common.CurrentWorksheet.PageSetup.SetFooterPicture(p, mybytes);
+                        Common.CurrentWorksheet.PageSetup.SetFooterPicture(section, mybytes);
                     }
                     else
                     {
-                        Logging.WriteLogMessage("Unable to find image: " + printCell.ImageRC);
+                        Logging.WriteLogMessage("Unable to find image: " + printCell.ImageFile);
                     }
                 }
             }

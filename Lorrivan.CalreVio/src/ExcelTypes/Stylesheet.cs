@@ -23,13 +23,13 @@ namespace Lorrivan.CalreVio.ExcelTypes
             {
                 if (p != null)
                 {
-                    Stylesheet style = new Stylesheet()
+                    Stylesheet stylesheet = new Stylesheet()
                     {
                         Name = CORE.Basic.GetStringValue(p.Attribute("name")),
                         Styles = DetermineStyles(p)
                     };
-                    Common.CurrentStylesheet = style;
-                    return style;
+                    Common.CurrentStylesheet = stylesheet;
+                    return stylesheet;
                 }
                 
             }

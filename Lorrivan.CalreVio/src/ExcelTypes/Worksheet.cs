@@ -1,6 +1,5 @@
 using Lorrivan.Core.AsposeExtensions.Excel;
 using Lorrivan.CalreVio.ExcelTypes.Charts;
-using aCharts = Aspose.Cells.Charts;
 using System;
 using System.Collections.Generic;
 using System.Linq;

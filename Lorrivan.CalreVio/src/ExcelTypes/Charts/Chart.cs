@@ -83,7 +83,7 @@ namespace Lorrivan.CalreVio.ExcelTypes.Charts
                         // Charts.Add takes the lower-right row and column as exclusive bounds, so
                         // one is added to include the last row and column of RC.
                         Int32 chartIndex = docWorksheet.Charts.Add(c.ChartType, c.RC.UpperLeftRow, c.RC.UpperLeftColumn, c.RC.LowerRightRow + 1, c.RC.LowerRightColumn + 1);
-                        aCharts.Chart workChart = (docWorksheet.Charts[chartIndex]);
+                        aCharts.Chart workChart = docWorksheet.Charts[chartIndex];
                         // Captures the column number of each R1C1 cell reference, so a range such
                         // as R2C3:R10C3 gives two matches with column 3.
                         System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"R\d+C(\d+)");
@@ -163,7 +163,7 @@ namespace Lorrivan.CalreVio.ExcelTypes.Charts
                     }
                 }
             }
-            else if (oChart.Labels == null)
+            else
             {
                 for (int i = 0; i < chart.NSeries.Count; i++)
                 {                    
