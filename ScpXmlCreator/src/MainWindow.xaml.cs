@@ -198,7 +198,7 @@ namespace ScpXmlCreator
             Properties.Settings.Default.Save();
         }
 
-        private void bOutputSstylesheetFile_Click( object sender, RoutedEventArgs e )
+        private void bOutputStylesheetFile_Click( object sender, RoutedEventArgs e )
         {
             try
             {

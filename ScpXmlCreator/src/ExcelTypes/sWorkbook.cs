@@ -89,8 +89,8 @@ namespace ScpXmlCreator.ExcelTypes
             FileInfo fi = new FileInfo( outExcelFile );
             
             //Strip out extension (Excel client will add correct extension).
-            string exceFile = Path.Combine( fi.DirectoryName, FileOperations.GetFileNameWithoutExtension( fi ) );
-            return new XAttribute( "excelFile", exceFile );
+            string excelFile = Path.Combine( fi.DirectoryName, FileOperations.GetFileNameWithoutExtension( fi ) );
+            return new XAttribute( "excelFile", excelFile );
         }
 
         private object AddHtmlFile( string outExcelFile )
@@ -142,10 +142,7 @@ namespace ScpXmlCreator.ExcelTypes
         /// </summary>
         private XElement AddPrintSettings()
         {
-            sPrintSettings sps = new sPrintSettings();
-            XElement xeSettings = sps.Process();
-
-            return xeSettings;
+            return new sPrintSettings().Process();
         }
         
     }
