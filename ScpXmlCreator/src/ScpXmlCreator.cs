@@ -1,7 +1,3 @@
-using System.Windows;
-using System.Collections.Concurrent;
-using Aspose.Cells;
-using Lorrivan.Core;
 namespace ScpXmlCreator
 {
 	/// <summary>

@@ -105,7 +105,6 @@ namespace ScpXmlCreator {
                 Regex wsr = new Regex(@"<Worksheet[\d\D]+?</Worksheet>");
                 // Captures the value of the name attribute.
                 Regex wsName = new Regex("<Worksheet[^>]*?\\bname=\"([^\"]*)\"");
-                int counter = 0;
                 // Make a match to the bulk body file after the body has been written out and placed.
                 MatchCollection mc = wsr.Matches(wr.Match(value).Value);
                 // Write out each worksheet as it's individual file.
@@ -113,7 +112,6 @@ namespace ScpXmlCreator {
                     // Find the worksheet name.
                     string wsN = wsName.Match(m.Value).Groups[1].Value;
                     this.WriteSplitFile(m.Value, "_ws_" + Strings.Compress(wsN));
-                    counter++;
                 }
             }
         }
@@ -131,10 +129,8 @@ namespace ScpXmlCreator {
             }
 
             StreamWriter sw = new StreamWriter(tF);
-            string var = value;
             // Only leading and trailing line breaks are removed; spaces and tabs stay.
-            var = var.Trim(new char[] { '\r', '\n' });
-            sw.Write(var);
+            sw.Write(value.Trim(new char[] { '\r', '\n' }));
             // Close the file.
             sw.Close();
         }

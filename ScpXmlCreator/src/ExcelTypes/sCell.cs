@@ -77,11 +77,8 @@ namespace ScpXmlCreator.ExcelTypes
                         {
                             if (Common.DataHandling == DataHandling.SystemDefined && c.Type == CellValueType.IsString)
                             {
-                                if (Common.DataHandling == DataHandling.SystemDefined)
-                                {
-                                    // String values are replaced by the DataLabel setting.
-                                    vXe.Add(new XElement("C", new XAttribute("rc", Common.GetRCLocation(c.Row, c.Column)), new XCData(ScpXmlCreator.Properties.Settings.Default.DataLabel)));
-                                }
+                                // String values are replaced by the DataLabel setting.
+                                vXe.Add(new XElement("C", new XAttribute("rc", Common.GetRCLocation(c.Row, c.Column)), new XCData(ScpXmlCreator.Properties.Settings.Default.DataLabel)));
                             }
                             else
                             {
@@ -105,15 +102,9 @@ namespace ScpXmlCreator.ExcelTypes
         /// </summary>
         private static HelperClasses.NamedRange DetermineIfCellInNamedRange(Cell c)
         {
-            var namedRange = Common.NamedRanges
+            return Common.NamedRanges
                 .Where(p => p.WorksheetName == ws.Name && p.Cells.Where(q => q.Row == c.Row && q.Column == c.Column).Count() > 0)
                 .FirstOrDefault();
-            if (namedRange != null)
-            {
-                return namedRange;
-            }
-
-            return null;
         }
 
         private static void AddHyperlink(Worksheet ws, XElement vXe)

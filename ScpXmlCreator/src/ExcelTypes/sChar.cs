@@ -20,8 +20,7 @@ namespace ScpXmlCreator.ExcelTypes
             this.ws = ws;
 
             IEnumerable<Cell> variances = this.FindCellsWithVaryingChars();
-            object chars = this.GetCustomizedChars( variances, ss );
-            return chars;
+            return this.GetCustomizedChars( variances, ss );
         }
 
         /// <summary>
@@ -30,11 +29,9 @@ namespace ScpXmlCreator.ExcelTypes
         /// </summary>
         private IEnumerable<Cell> FindCellsWithVaryingChars()
         {
-            var test = ws.Cells.Cast<Cell>()
+            return ws.Cells.Cast<Cell>()
                 .Select( c => new { c, varyingChars = c.GetCharacters() } )
                 .Where( c => c.varyingChars != null ).Select( c => c.c ).ToList();
-
-            return test;
         }
 
         /// <summary>

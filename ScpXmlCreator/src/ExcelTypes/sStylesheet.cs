@@ -38,8 +38,7 @@ namespace ScpXmlCreator.ExcelTypes
         /// <returns>XElement containing a containter for all the styles used in this dataset.</returns>
         internal XElement CreateStylesheetFile()
         {
-            XElement st = AddStylesToXml();
-            return st;
+            return AddStylesToXml();
         }
 
         /// <summary>
@@ -314,7 +313,7 @@ namespace ScpXmlCreator.ExcelTypes
                 // Sides that are null in both styles count as equal.
                 for (int i = 0; i < 4; i++)
                 {
-                    if (s.Borders != null && s.Borders != null)
+                    if (s.Borders != null)
                     {
                         var b1 = s.Borders[i];
                         if (x.Borders != null)
@@ -366,7 +365,7 @@ namespace ScpXmlCreator.ExcelTypes
                 Styles = g.Select(p => p.Style)
             });
 
-            int linkCounter = 0;
+            int row = 0;
             int columnStart = 0;
             bool startNewLink = false;
 
@@ -375,7 +374,7 @@ namespace ScpXmlCreator.ExcelTypes
             foreach (var x in q)
             {
                 XElement link = null;
-                linkCounter = x.Row;
+                row = x.Row;
                 // Adjacent columns with the same style name merge into one range. Columns 2, 3 and
                 // 4 with style A, then column 6 with style A, give (row,2):(row,4) and
                 // (row,6):(row,6).
@@ -400,8 +399,8 @@ namespace ScpXmlCreator.ExcelTypes
                     //Check to see if are still in a range of cells with the same style
                     if (c + 1 != nextColumn || style != nextStyle)
                     {
-                        link.SetAttributeValue("rc", Common.GetRCLocation(linkCounter, columnStart) +
-                            ":" + Common.GetRCLocation(linkCounter, c));
+                        link.SetAttributeValue("rc", Common.GetRCLocation(row, columnStart) +
+                            ":" + Common.GetRCLocation(row, c));
                         link.SetAttributeValue("style", x.Styles.ElementAt(j).Name);
                         startNewLink = true;
                         el.Add(link);

@@ -35,14 +35,10 @@ namespace ScpXmlCreator.ExcelTypes {
         }
 
         private object AddPrintSettings() {
-            sPrintSettings ps = new sPrintSettings();
-            object xx = ps.ProcessWorksheet(ws);
-            return xx;
+            return new sPrintSettings().ProcessWorksheet(ws);
         }
         private object AddCharts() {
-            sChart ps = new sChart();
-            object xx = ps.Process(ws);
-            return xx;
+            return new sChart().Process(ws);
         }
 
         private void AddWorksheetAttributes(XElement xe) {
@@ -184,9 +180,7 @@ namespace ScpXmlCreator.ExcelTypes {
         }
 
         private object GetCustomizedChars(sStylesheet ss) {
-            sChar sc = new sChar();
-            object xx = sc.Process(ws, ss);
-            return xx;
+            return new sChar().Process(ws, ss);
         }
         
     }

@@ -24,7 +24,6 @@ namespace ScpXmlCreator.OptionScreens {
             this.cbSubstituteMacroTagForDirectory.IsChecked = Settings.Default.ReplaceDirectoryTag;
             this.tbMacroTag.Text = Settings.Default.MacroTagForDirectory;
             this.tbStringToReplaceWithMacro.Text = Settings.Default.ReplacementStringForMacroTag;
-            this.tbMacroTag.Text = Settings.Default.MacroTagForDirectory;
         }
 
         /// <summary>
