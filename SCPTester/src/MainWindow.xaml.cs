@@ -6,14 +6,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Shapes;
 using Microsoft.Win32;
 using System.Xml;
 using System.Xml.Linq;
 using System.ComponentModel;
 using Lorrivan.Core;
 using Lorrivan.DalnoVel;
-using SCPTester;
 using SCPTester.Properties;
 
 namespace SCPTester
