@@ -108,11 +108,11 @@ namespace Lorrivan.Tests
         public void RunDemoSampleGivesExcelPdfAndHtml()
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "001_RunDemo")))
+            while (!Directory.Exists(Path.Combine(root, "RunDemo")))
             {
                 root = Path.GetDirectoryName(root);
             }
-            string sample = File.ReadAllText(Path.Combine(root, "001_RunDemo", "Samples", "Complete", "Sample.xml"));
+            string sample = File.ReadAllText(Path.Combine(root, "RunDemo", "Samples", "Complete", "Sample.xml"));
             string dir = Engine.NewDir();
             string log = Engine.Run(sample.Replace("Samples\\Output\\", "{dir}/"), dir);
             Assert.DoesNotContain("ERROR", log);
