@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 
-using Lorrivan.Core.AsposeExtensions;
 using Lorrivan.Core.AsposeExtensions.Excel;
 
 namespace Lorrivan.CalreVio.ExcelTypes

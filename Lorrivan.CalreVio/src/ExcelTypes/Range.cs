@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using Aspose.Cells;
 using Lorrivan.Core;
 using Lorrivan.Core.AsposeExtensions.Excel;
-using Lorrivan.CalreVio;
 using StringExtensions = Lorrivan.Core.AsposeExtensions.Excel.StringExtensions;
 
 

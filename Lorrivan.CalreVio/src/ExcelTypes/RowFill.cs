@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Xml.Linq;
 using System.Text.RegularExpressions;
 
-using Lorrivan.Core.AsposeExtensions;
 using Lorrivan.Core.AsposeExtensions.Excel;
 
 
