@@ -11,7 +11,6 @@ namespace ScpXmlCreator {
     using ScpXmlCreator.Languages;
     using Lorrivan.Core;
     using Lorrivan.CalreVio.ExcelTypes;
-    using Lorrivan.Core.AsposeExtensions;
     using ScpXmlCreator.Properties;
 
     class Writer {

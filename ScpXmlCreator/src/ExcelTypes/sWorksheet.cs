@@ -5,7 +5,6 @@ namespace ScpXmlCreator.ExcelTypes {
     using Aspose.Cells;
     using Aspose.Cells.Drawing;
     using Lorrivan.Core;
-    using Lorrivan.Core.AsposeExtensions;
     using Lorrivan.CalreVio.ExcelTypes;
     using ScpXmlCreator.Properties;
 

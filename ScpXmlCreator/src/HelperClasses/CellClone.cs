@@ -1,4 +1,3 @@
-using Lorrivan.Core.AsposeExtensions;
 using Lorrivan.CalreVio.ExcelTypes;
 
 
