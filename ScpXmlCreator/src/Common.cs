@@ -40,9 +40,9 @@ namespace ScpXmlCreator
         /// </summary>
         internal static XComment AddComment(string p)
         {
-            int padding = p.Length;
+            int textLength = p.Length;
             int totalWidth = 100;  //Width of  line
-            int dashes = Math.Max(((totalWidth - padding) / 2), 5);
+            int dashes = Math.Max(((totalWidth - textLength) / 2), 5);
 
             return new XComment(new StringBuilder().Append(new string('=', dashes)).Append(" ").Append(p).Append(" ").Append(new string('=', dashes)).ToString());
         }

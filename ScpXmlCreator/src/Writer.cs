@@ -72,22 +72,22 @@ namespace ScpXmlCreator {
         private void SplitXDocument() {
             // Write out the header file for the XML.  Use a regex to fill up everything to the
             // </Stylesheet> portion.
-            string specificToMultipleProcess = this.xd.ToString();
+            string documentText = this.xd.ToString();
             // Lazy match: the header is everything from the start up to and including the first
             // closing Stylesheet tag.
             Regex rx = new Regex(@"[\d\D]+?\/Stylesheet>");
-            Match mt = rx.Match(specificToMultipleProcess);
+            Match mt = rx.Match(documentText);
             this.WriteSplitFile(mt.ToString(), "_header");
 
             // Preprocess the HandleExportOfBody
             // Write out the body file for the XML.
             Regex finalExport = new Regex(@"(?<=<Export>)[\d\D]+(?=</Export>)");
-            mt = finalExport.Match(specificToMultipleProcess);
+            mt = finalExport.Match(documentText);
             this.HandleExportOfBody(mt.ToString());
 
             // Write out the footer file for the XML.
             rx = new Regex(@"\s+<\/Workbook>[\d\D]+");
-            mt = rx.Match(specificToMultipleProcess);
+            mt = rx.Match(documentText);
             this.WriteSplitFile(mt.ToString(), "_footer");
 
 
@@ -119,15 +119,15 @@ namespace ScpXmlCreator {
             // With file identifiers on, each split file gets a four-digit sequence, e.g. counter 3
             // gives "_0003_header". The counter is never reset, so it keeps rising across runs of
             // this Writer.
-            string iter = (ScpXmlCreator.Properties.Settings.Default.AddFileIdentifier) ? "_" + fileCounter.ToString("0000") +
+            string suffix = (ScpXmlCreator.Properties.Settings.Default.AddFileIdentifier) ? "_" + fileCounter.ToString("0000") +
                 fileCore : fileCore;
-            string tF = Path.Combine(ScpXmlCreator.Properties.Settings.Default.ScpDirectory,
-                FileOperations.GetFileNameWithoutExtension(this.fi) + iter + ".xml");
+            string splitFile = Path.Combine(ScpXmlCreator.Properties.Settings.Default.ScpDirectory,
+                FileOperations.GetFileNameWithoutExtension(this.fi) + suffix + ".xml");
             if (ScpXmlCreator.Properties.Settings.Default.AddFileIdentifier) {
                 fileCounter++;
             }
 
-            StreamWriter sw = new StreamWriter(tF);
+            StreamWriter sw = new StreamWriter(splitFile);
             // Only leading and trailing line breaks are removed; spaces and tabs stay.
             sw.Write(value.Trim(new char[] { '\r', '\n' }));
             // Close the file.

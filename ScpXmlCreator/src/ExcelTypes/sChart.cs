@@ -10,8 +10,8 @@ namespace ScpXmlCreator.ExcelTypes {
     class sChart {
         internal object Process(Worksheet ws) {
             var xChart = new XDocument();
-            var chart = new XElement("Values");
-            chart.Add(Common.AddComment("Charts"));
+            var valuesElement = new XElement("Values");
+            valuesElement.Add(Common.AddComment("Charts"));
             foreach (Aspose.Cells.Charts.Chart curChart in ws.Charts) {
                 string seriesName = string.Empty; 
                 string yValues = string.Empty;
@@ -36,7 +36,7 @@ namespace ScpXmlCreator.ExcelTypes {
                 //X axis
                 xValue = xValue + curChart.NSeries.CategoryData.Trim(new [] { ';', '=' }) + ";";
 
-                var cData = new XElement("Chart",
+                var chartElement = new XElement("Chart",
                                     new XAttribute("type", curChart.Type),
                                     new XAttribute("name", curChart.Name),
                                     new XAttribute("legend", curChart.ShowLegend),
@@ -48,9 +48,9 @@ namespace ScpXmlCreator.ExcelTypes {
                                      new XElement("Title", curChart.Title.Text)
                                     );
                 // A sheet with no charts leaves only the comment node.
-                chart.Add(cData);
+                valuesElement.Add(chartElement);
             }
-            xChart.Add(chart);
+            xChart.Add(valuesElement);
             // Returns the children of Values, not the root, so a caller can add them into its own
             // element.
             return xChart.Elements("Values").Nodes();
