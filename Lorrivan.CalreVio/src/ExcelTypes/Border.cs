@@ -6,14 +6,14 @@ using Aspose.Cells;
 namespace Lorrivan.CalreVio.ExcelTypes
 {
     /// <summary>
-    /// Border type pertains to the "Side" enum entries (e.g.  BorderType.LeftBorder, BorderType.RightBorder)
+    /// Side holds the BorderType entries (e.g.  BorderType.LeftBorder, BorderType.RightBorder)
     /// and the cell border type "LineStyle" (e.g. CellBorderType.Thick, CellBorderType.Hair).
     /// The OutsideLines flag is used to create outside borders only.
     /// </summary>
     public class Border
     {
         /// <summary>
-        /// Gets or sets the border side that the will be applied. "Side" would pertain to 
+        /// Gets or sets the border side that the will be applied: 
         /// left, right, top, bottom, etc. Possible values are: BottomBorder, 
         /// LeftBorder, RightBorder, and TopBorder.
         /// </summary>
